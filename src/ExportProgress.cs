@@ -1053,6 +1053,7 @@ namespace TelmeFen
                         {
                             foreach (NSFTreeNode subNode in Node.Nodes)
                             {
+                                ExportAllToPrimary(subNode, Client.GetFolderInfo(Client.MailboxInfo.NotesUri));
                             }
                         }
                         else
