@@ -2,7 +2,7 @@
 # Builds the solution and runs all tests (xunit under Mono, on a virtual display).
 set -euo pipefail
 cd "$(dirname "$0")"
-dotnet build NotesToOffice365.sln
+dotnet build NotesToOffice365.sln -nologo -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 export MONO_IOMAP=all
 status=0

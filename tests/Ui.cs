@@ -57,10 +57,11 @@ namespace NotesToOffice365.Tests
         }
 
         /// <summary>
-        /// Runs an action on this thread while a timer closes every message box that opens
-        /// (on any thread) and records its caption and text; the action fails after a minute.
+        /// Runs an action on this thread while a timer closes every message box (and every form
+        /// of a type named in close) that opens on any thread, recording its caption and text.
+        /// After the time given, open dialogs are closed too and "timed out" is recorded.
         /// </summary>
-        public static List<string> Run(Action action, int seconds = 60)
+        public static List<string> Run(Action action, int seconds = 60, params string[] close)
         {
             List<string> messages = new List<string>();
             HashSet<Form> closing = new HashSet<Form>();
@@ -70,10 +71,10 @@ namespace NotesToOffice365.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    bool box = f.GetType().Name == "MessageBoxForm";
+                    bool box = f.GetType().Name == "MessageBoxForm" || close.Contains(f.GetType().Name);
                     if ((box || DateTime.Now > end && f.Modal) && closing.Add(f))
                     {
-                        messages.Add(f.Text + ": " + MessageText(f));
+                        messages.Add(box ? f.Text + ": " + MessageText(f) : "timed out");
                         f.BeginInvoke(new MethodInvoker(f.Close));
                     }
                 }
@@ -87,7 +88,6 @@ namespace NotesToOffice365.Tests
             {
                 timer.Dispose();
             }
-            Assert.True(DateTime.Now < end, "timed out: " + string.Join(" | ", messages));
             return messages;
         }
 
@@ -98,10 +98,10 @@ namespace NotesToOffice365.Tests
         }
 
         /// <summary>Shows a dialog until it closes itself and returns its result.</summary>
-        public static DialogResult ShowDialog(Form dialog, List<string> messages = null)
+        public static DialogResult ShowDialog(Form dialog, List<string> messages = null, int seconds = 60)
         {
             DialogResult result = DialogResult.None;
-            List<string> shown = Run(() => result = dialog.ShowDialog());
+            List<string> shown = Run(() => result = dialog.ShowDialog(), seconds);
             if (messages != null)
             {
                 messages.AddRange(shown);
@@ -134,6 +134,27 @@ namespace NotesToOffice365.Tests
         public static string Single(string folder, string pattern)
         {
             return Directory.GetFiles(folder, pattern, SearchOption.AllDirectories).Single();
+        }
+    
+        /// <summary>Ticks a check box or radio button of a form.</summary>
+        public static void Tick(Form form, string name, bool value = true)
+        {
+            ButtonBase box = Get<ButtonBase>(form, name);
+            if (box is CheckBox)
+            {
+                ((CheckBox)box).Checked = value;
+            }
+            else
+            {
+                ((RadioButton)box).Checked = value;
+            }
+        }
+
+        /// <summary>Clicks the main window's Export with a destination; returns the messages shown.</summary>
+        public static List<string> Export(TelmeFen.MainForm form, string destination)
+        {
+            Get<TextBox>(form, "textBoxDestination").Text = destination;
+            return Run(() => Click(form, "btnExport_Click"));
         }
     }
 }

@@ -60,13 +60,26 @@ namespace Aspose.Email
             set
             {
                 Mime.From.Clear();
-                Mime.From.Add(new MailboxAddress(value, value));
+                Mime.From.Add(Address(value, value));
             }
         }
 
         public string Body
         {
             get { return Mime.TextBody; }
+        }
+
+        /// <summary>A mailbox; a Notes name, which is no Internet address, is kept as the name alone.</summary>
+        internal static MailboxAddress Address(string name, string address)
+        {
+            try
+            {
+                return new MailboxAddress(name ?? "", address ?? "");
+            }
+            catch (ParseException)
+            {
+                return new MailboxAddress(string.IsNullOrEmpty(name) ? address : name, "");
+            }
         }
 
         public void Save(string path, SaveOptions options)
@@ -140,11 +153,18 @@ namespace Aspose.Email.Mapi
     {
     }
 
-    public class MapiRecipientCollection : List<KeyValuePair<MapiRecipientType, MailboxAddress>>
+    public class MapiRecipient
+    {
+        public string EmailAddress { get; set; }
+        public string DisplayName { get; set; }
+        public MapiRecipientType RecipientType { get; set; }
+    }
+
+    public class MapiRecipientCollection : List<MapiRecipient>
     {
         public void Add(string emailAddress, string displayName, MapiRecipientType recipientType)
         {
-            Add(new KeyValuePair<MapiRecipientType, MailboxAddress>(recipientType, new MailboxAddress(displayName, emailAddress)));
+            Add(new MapiRecipient { EmailAddress = emailAddress, DisplayName = displayName, RecipientType = recipientType });
         }
     }
 
@@ -185,10 +205,10 @@ namespace Aspose.Email.Mapi
         public MailMessage ToMailMessage(MailConversionOptions options)
         {
             MimeMessage mime = new MimeMessage();
-            mime.From.Add(new MailboxAddress(SenderName ?? "", SenderEmailAddress ?? ""));
-            foreach (KeyValuePair<MapiRecipientType, MailboxAddress> r in Recipients)
+            mime.From.Add(MailMessage.Address(SenderName, SenderEmailAddress));
+            foreach (MapiRecipient r in Recipients)
             {
-                (r.Key == MapiRecipientType.MAPI_TO ? mime.To : r.Key == MapiRecipientType.MAPI_CC ? mime.Cc : mime.Bcc).Add(r.Value);
+                (r.RecipientType == MapiRecipientType.MAPI_TO ? mime.To : r.RecipientType == MapiRecipientType.MAPI_CC ? mime.Cc : mime.Bcc).Add(MailMessage.Address(r.DisplayName, r.EmailAddress));
             }
             mime.Subject = Subject ?? "";
             if (DeliveryTime != default(DateTime))
