@@ -14,6 +14,32 @@ namespace NotesToOffice365.Tests
     /// <summary>Drives the program's forms the way a user would, without a person at the screen.</summary>
     static class Ui
     {
+        /// <summary>The address typed into every Office 365 sign-in dialog that opens during Run.</summary>
+        public static string SignInAs = "ann@acme.com";
+
+        /// <summary>A new folder of Office 365 mailboxes for the server stand-in; returns it.</summary>
+        public static string Mailboxes()
+        {
+            string folder = TempDir();
+            Environment.SetEnvironmentVariable("EWS_MAILBOX_DIR", folder);
+            return folder;
+        }
+
+        /// <summary>Signs in through the sign-in dialog, as the program does.</summary>
+        public static TelmeFen.Office365Login SignIn(string address)
+        {
+            TelmeFen.Office365Login login = new TelmeFen.Office365Login();
+            SignInAs = address;
+            Run(() => login.ShowDialog());
+            return login;
+        }
+
+        /// <summary>The names of the files in a folder and its subfolders, relative to it, sorted.</summary>
+        public static string[] Files(string folder)
+        {
+            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Select(f => f.Substring(folder.Length + 1)).OrderBy(f => f).ToArray();
+        }
+
         public static string Sample(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "samples", name);
@@ -71,6 +97,12 @@ namespace NotesToOffice365.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
+                    if (f is TelmeFen.Office365Login && closing.Add(f))
+                    {
+                        Get<TextBox>(f, "textBoxEmail").Text = SignInAs;
+                        Get<TextBox>(f, "textBoxPassword").Text = "secret";
+                        Click(f, "btnLogin_Click");
+                    }
                     bool box = f.GetType().Name == "MessageBoxForm" || close.Contains(f.GetType().Name);
                     if ((box || DateTime.Now > end && f.Modal) && closing.Add(f))
                     {
@@ -148,6 +180,14 @@ namespace NotesToOffice365.Tests
             {
                 ((RadioButton)box).Checked = value;
             }
+        }
+
+        /// <summary>Clicks the main window's Export with Office 365 chosen, signing in as the address.</summary>
+        public static List<string> ExportToOffice(TelmeFen.MainForm form, string address)
+        {
+            Tick(form, "radioButtonOffice365");
+            SignInAs = address;
+            return Export(form, TempDir());
         }
 
         /// <summary>Clicks the main window's Export with a destination; returns the messages shown.</summary>
