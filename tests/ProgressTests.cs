@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using TelmeFen;
+using Xunit;
+
+namespace NotesToOffice365.Tests
+{
+    /// <summary>The licensed features of the PST export, the demo limits and the progress dialog's buttons.</summary>
+    public class ProgressTests
+    {
+        /// <summary>A database with one inbox of the given number of mails.</summary>
+        private static string Inbox(int count)
+        {
+            string db = Path.Combine(Ui.TempDir(), "big.nsf");
+            string mails = string.Concat(Enumerable.Range(1, count).Select(i => "<document><item name='Subject'><text>Mail " + i + "</text></item><item name='From'><text>ann@acme.com</text></item><item name='Body'><text>" + new string('x', 300) + "</text></item></document>"));
+            File.WriteAllText(db, "<database><view name='($Inbox)'>" + mails + "</view></database>");
+            return db;
+        }
+
+        /// <summary>The PST export of all folders, given demo and split options, as the main window makes it.</summary>
+        private static ExportProgress PstExport(MainForm form, string dest, bool demo, bool split = false, decimal size = 1)
+        {
+            return new ExportProgress(Ui.Get<List<string>>(form, "NSFFilePaths"), Ui.Tree(form), dest, "all", "Notes Archive", "pst", split, size, "MB", true, demo, false, DateTime.Today, DateTime.Today, false, false);
+        }
+
+        [Fact]
+        public void Split_WritesChunksWithinTheSizeLimit()
+        {
+            MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
+            string dest = Ui.TempDir();
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(PstExport(form, dest, false, true, 0.002m)));
+
+            string[] chunks = Directory.GetFiles(dest + "/DrabeVo", "*.pst").OrderBy(f => f).ToArray();
+            Assert.True(chunks.Length > 2, chunks.Length + " chunks");
+            Assert.All(chunks, c => Assert.True(new FileInfo(c).Length <= 0.002m * 1024 * 1024, c + " is " + new FileInfo(c).Length + " bytes"));
+            Assert.EndsWith("_1.pst", chunks[0]);
+            Assert.Equal(10, chunks.Sum(c => Ui.Entries(c).Count(e => e.EndsWith(".eml"))));
+        }
+
+        [Fact]
+        public void Split_IsRefusedInDemo()
+        {
+            MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
+            string dest = Ui.TempDir();
+            var messages = new List<string>();
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(PstExport(form, dest, true, true), messages));
+
+            Assert.Equal(new[] { "Message: To Use This Feature Please Puchase A Valid License!" }, messages);
+            Assert.Empty(Directory.GetFiles(dest + "/DrabeVo"));
+        }
+
+        [Fact]
+        public void Demo_ExportsTwentyItemsAFolder()
+        {
+            MainForm form = Ui.MainWindow(Inbox(25));
+            string demo = Ui.TempDir();
+            Assert.Empty(Ui.Export(form, demo));
+            string full = Ui.TempDir();
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(PstExport(form, full, false)));
+
+            Assert.Equal(20, Ui.Entries(Ui.Single(demo + "/DrabeVo", "*.pst")).Count(e => e.EndsWith(".eml")));
+            Assert.Equal(25, Ui.Entries(Ui.Single(full + "/DrabeVo", "*.pst")).Count(e => e.EndsWith(".eml")));
+        }
+
+        [Fact]
+        public void PauseResumeAndAbort_ControlTheExport()
+        {
+            MainForm form = Ui.MainWindow(Inbox(400));
+            ExportProgress export = PstExport(form, Ui.TempDir(), false);
+            Button pause = Ui.Get<Button>(export, "btnPause");
+            var states = new List<string>();
+            export.Shown += (s, e) =>
+            {
+                Thread worker = Ui.Get<Thread>(export, "ExportingThread");
+                Ui.Click(export, "btnPause_Click");
+                Thread.Sleep(200);
+                states.Add(pause.Text + " " + ((worker.ThreadState & ThreadState.Suspended) != 0));
+                Ui.Click(export, "btnPause_Click");
+                states.Add(pause.Text + " " + ((worker.ThreadState & ThreadState.Suspended) != 0));
+            };
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(export));
+            Assert.Equal(new[] { "Resume True", "Pause False" }, states);
+
+            ExportProgress aborted = PstExport(form, Ui.TempDir(), false);
+            Thread abortedWorker = null;
+            aborted.Shown += (s, e) =>
+            {
+                abortedWorker = Ui.Get<Thread>(aborted, "ExportingThread");
+                Ui.Click(aborted, "btnAbort_Click");
+            };
+            Assert.Equal(DialogResult.Cancel, Ui.ShowDialog(aborted));
+            Assert.True(abortedWorker.Join(5000));
+        }
+    }
+}
