@@ -15,7 +15,7 @@ using Aspose.Email.Clients.Exchange.WebService;
 namespace TelmeFen
 {
     /// <summary>
-    /// Progress window that runs the export on a worker thread as soon as it is built and updates
+    /// Progress window that runs the export on a worker thread as soon as it loads and updates
     /// the labels and bar through Invoke.
     /// </summary>
     public class ExportSelectedMails : System.Windows.Forms.Form
@@ -50,10 +50,10 @@ namespace TelmeFen
             NammingConvention = namming;
             DestinationPath = path;
             Format = format;
-            // The thread starts before the form is shown, so its first Invoke may run before the
-            // window handle exists.
+            // The thread starts when the form loads, so the window handle exists before its first
+            // Invoke.
             ExportingThread = new Thread(new ThreadStart(Export));
-            ExportingThread.Start();
+            Load += (sender, e) => ExportingThread.Start();
         }
 
         public ExportSelectedMails(IEWSClient client, List<MapiMessage> messages, string namming, string path, string format)
@@ -68,7 +68,7 @@ namespace TelmeFen
             // runs made at different times get separate folders.
             RootFolder = Client.CreateFolder(Client.MailboxInfo.RootUri, "DrabeVo" + " ( " + DateTime.UtcNow.ToLongTimeString().Replace(":", "-").Replace("/", "-") + " )");
             ExportingThread = new Thread(new ThreadStart(Export));
-            ExportingThread.Start();
+            Load += (sender, e) => ExportingThread.Start();
         }
 
         private void Export()

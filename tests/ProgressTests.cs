@@ -66,21 +66,33 @@ namespace NotesToOffice365.Tests
             Assert.Equal(25, Ui.Entries(Ui.Single(full + "/DrabeVo", "*.pst")).Count(e => e.EndsWith(".eml")));
         }
 
+        /// <summary>Lets the dialog handle its messages for a while.</summary>
+        private static void Idle(int milliseconds)
+        {
+            for (DateTime end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(10))
+            {
+                Application.DoEvents();
+            }
+        }
+
         [Fact]
         public void PauseResumeAndAbort_ControlTheExport()
         {
             MainForm form = Ui.MainWindow(Inbox(400));
             ExportProgress export = PstExport(form, Ui.TempDir(), false);
             Button pause = Ui.Get<Button>(export, "btnPause");
+            Label label = Ui.Get<Label>(export, "labelProgress");
             var states = new List<string>();
             export.Shown += (s, e) =>
             {
-                Thread worker = Ui.Get<Thread>(export, "ExportingThread");
                 Ui.Click(export, "btnPause_Click");
-                Thread.Sleep(200);
-                states.Add(pause.Text + " " + ((worker.ThreadState & ThreadState.Suspended) != 0));
+                Idle(500);
+                string paused = label.Text;
+                Idle(500);
+                states.Add(pause.Text + " " + (label.Text == paused));
                 Ui.Click(export, "btnPause_Click");
-                states.Add(pause.Text + " " + ((worker.ThreadState & ThreadState.Suspended) != 0));
+                Idle(500);
+                states.Add(pause.Text + " " + (label.Text == paused));
             };
             Assert.Equal(DialogResult.OK, Ui.ShowDialog(export));
             Assert.Equal(new[] { "Resume True", "Pause False" }, states);

@@ -145,6 +145,7 @@ namespace NotesToOffice365.Tests
         public static TelmeFen.MainForm MainWindow(params string[] files)
         {
             TelmeFen.MainForm form = new TelmeFen.MainForm();
+            form.Show();
             Call(form, "AddNSF", new object[] { files });
             return form;
         }
