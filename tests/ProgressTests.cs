@@ -85,6 +85,11 @@ namespace NotesToOffice365.Tests
             var states = new List<string>();
             export.Shown += (s, e) =>
             {
+                // Pause once the export is well under way.
+                while (Ui.Get<ProgressBar>(export, "ProgressExport").Value < 20)
+                {
+                    Idle(10);
+                }
                 Ui.Click(export, "btnPause_Click");
                 Idle(500);
                 string paused = label.Text;

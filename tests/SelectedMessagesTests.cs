@@ -59,12 +59,10 @@ namespace NotesToOffice365.Tests
         {
             MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
             Pick(form, Ui.Tree(form).Nodes[0].Nodes[0]);
-            var opened = new List<string>();
-            ExportSelected dialog = null;
             var messages = Ui.Run(() => Ui.Click(form, "btnExportSelected_Click"), 60, "ExportSelected");
             Assert.Equal(new[] { "Export Selected: " }, messages);
 
-            dialog = new ExportSelected(new List<MapiMessage>());
+            ExportSelected dialog = new ExportSelected(new List<MapiMessage>());
             Ui.Get<TextBox>(dialog, "DestinationPath").Text = Ui.TempDir();
             Assert.Equal(new[] { "Activate Now: " }, Ui.Run(() => Ui.Click(dialog, "btnExport_Click"), 60, "ActivateNow"));
         }
