@@ -94,7 +94,7 @@ namespace NotesToOffice365.Tests
         {
             TelmeFen.MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
             Ui.Tick(form, "radioButtonContacts");
-            var messages = Ui.Run(() => Ui.Export(form, Ui.TempDir()), 5);
+            var messages = Ui.Export(form, Ui.TempDir(), 5);
             Assert.Equal(new[] { "Warning: No NSF with contacts added to the application!", "timed out" }, messages);
         }
 

@@ -95,7 +95,16 @@ namespace NotesToOffice365.Tests
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                Form[] forms;
+                try
+                {
+                    forms = Application.OpenForms.Cast<Form>().ToArray();
+                }
+                catch (InvalidOperationException)
+                {
+                    return; // a form opened on another thread meanwhile: look again at the next tick
+                }
+                foreach (Form f in forms)
                 {
                     if (f is TelmeFen.Office365Login && closing.Add(f))
                     {
@@ -192,10 +201,10 @@ namespace NotesToOffice365.Tests
         }
 
         /// <summary>Clicks the main window's Export with a destination; returns the messages shown.</summary>
-        public static List<string> Export(TelmeFen.MainForm form, string destination)
+        public static List<string> Export(TelmeFen.MainForm form, string destination, int seconds = 60)
         {
             Get<TextBox>(form, "textBoxDestination").Text = destination;
-            return Run(() => Click(form, "btnExport_Click"));
+            return Run(() => Click(form, "btnExport_Click"), seconds);
         }
     }
 }

@@ -127,8 +127,7 @@ namespace Aspose.Email.Mapi
 {
     public enum MapiMessageFlags
     {
-        MSGFLAG_READ = 1,
-        MSGFLAG_UNMODIFIED = 2
+        MSGFLAG_UNMODIFIED
     }
 
     public enum MapiRecipientType
