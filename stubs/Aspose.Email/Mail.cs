@@ -50,7 +50,6 @@ namespace Aspose.Email
         public DateTime Date
         {
             get { return Mime.Date.DateTime; }
-            set { Mime.Date = new DateTimeOffset(value); }
         }
 
         /// <summary>The sender as text; a plain name or address sets both.</summary>
