@@ -289,6 +289,11 @@ namespace TelmeFen
         }
         private void btnAbort_Click(object sender, EventArgs e)
         {
+            // A paused thread is resumed first, because Abort throws on a suspended thread.
+            if ((ExportingThread.ThreadState & ThreadState.Suspended) != 0)
+            {
+                ExportingThread.Resume();
+            }
             ExportingThread.Abort();
             // Closing a form shown with ShowDialog reports Cancel to the caller when no other
             // result was set.
@@ -545,10 +550,9 @@ namespace TelmeFen
 
                                 foreach (NSFTreeNode Node in PstTree.Nodes)
                                 {
-                                    // IsNodesSelected is not reset between databases. Once one
-                                    // database has a checked node, every later database is passed
-                                    // on as well; SplitPst still creates nothing for unchecked
-                                    // nodes.
+                                    // Cleared first because IsNodeSelected only ever sets the
+                                    // flag, so each database gets its own answer.
+                                    IsNodesSelected = false;
                                     IsNodeSelected(Node);
                                     if (IsNodesSelected)
                                     {
@@ -596,6 +600,7 @@ namespace TelmeFen
                                 }
                                 catch (Exception er)
                                 {
+                                    MessageBox.Show(er.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                                 // Fills the bar whatever the chunk handler reached, because the
                                 // integer steps can stop short of 100.
@@ -630,6 +635,7 @@ namespace TelmeFen
                             pst.Store.ChangeDisplayName("Selected Folders");
                             foreach (NSFTreeNode Node in PstTree.Nodes)
                             {
+                                IsNodesSelected = false;
                                 IsNodeSelected(Node);
                                 if (IsNodesSelected)
                                 {
@@ -667,6 +673,7 @@ namespace TelmeFen
                                 // their own.
                                 if (Node.Text.EndsWith(".nsf"))
                                 {
+                                    IsNodesSelected = false;
                                     IsNodeSelected(Node);
                                     if (IsNodesSelected)
                                     {
@@ -704,7 +711,7 @@ namespace TelmeFen
                                             }
                                             catch (Exception er)
                                             {
-
+                                                MessageBox.Show(er.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                             }
                                             // Reset to 0 instead of filled, ready for the next
                                             // database.
@@ -734,6 +741,7 @@ namespace TelmeFen
                         {
                             if (Node.Text.EndsWith(".nsf"))
                             {
+                                IsNodesSelected = false;
                                 IsNodeSelected(Node);
                                 if (IsNodesSelected)
                                 {
@@ -779,6 +787,7 @@ namespace TelmeFen
                     this.Invoke(new MethodInvoker(() => { ProgressExport.Value = 0; labelProgress.Text = "[ Starting Export to Office 365 ....]"; }));
                     foreach (NSFTreeNode Node in PstTree.Nodes)
                     {
+                        IsNodesSelected = false;
                         IsNodeSelected(Node);
                         if (IsNodesSelected)
                         {
@@ -792,6 +801,7 @@ namespace TelmeFen
                     this.Invoke(new MethodInvoker(() => { ProgressExport.Value = 0; labelProgress.Text = "[ Starting Export to Office 365 ....]"; }));
                     foreach (NSFTreeNode Node in PstTree.Nodes)
                     {
+                        IsNodesSelected = false;
                         IsNodeSelected(Node);
                         if (IsNodesSelected)
                         {
@@ -806,7 +816,7 @@ namespace TelmeFen
         {
             #region Format = Pst
             // Exports every node to PST or Office 365, then closes the form. Check boxes are
-            // ignored except in the split per-database branch.
+            // ignored.
             if (this.Format == "pst")
             {
                 if (CreateLogs)
@@ -869,7 +879,7 @@ namespace TelmeFen
                                 }
                                 catch (Exception er)
                                 {
-
+                                    MessageBox.Show(er.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                 }
                                 this.Invoke(new MethodInvoker(() => { ProgressExport.Value = ProgressExport.Maximum; }));
                             }
@@ -896,11 +906,7 @@ namespace TelmeFen
                             {
                                 if (Node.Text.EndsWith(".nsf"))
                                 {
-                                    // This branch still consults IsNodesSelected. A database is
-                                    // split only when a node in it, or in an earlier database, was
-                                    // checked.
-                                    IsNodeSelected(Node);
-                                    if (IsNodesSelected)
+                                    // Every database is split, whatever is checked.
                                     {
                                         AppFilePath = Path.GetTempPath() + "/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
                                         using (PersonalStorage pst = PersonalStorage.Create(AppFilePath, FileFormatVersion.Unicode))
@@ -933,7 +939,7 @@ namespace TelmeFen
                                             }
                                             catch (Exception er)
                                             {
-
+                                                MessageBox.Show(er.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                                             }
                                             this.Invoke(new MethodInvoker(() => { ProgressExport.Value = 0; }));
                                         }
@@ -1130,6 +1136,8 @@ namespace TelmeFen
                         ExportContacts(subNode, NamedPath);
                     }
                 }
+                // The children are done; the walk at the end is for views.
+                return;
             }
             else
             {
@@ -1152,7 +1160,6 @@ namespace TelmeFen
                 }));
                 if (folderInfo.EntryCount > 0)
                 {
-                    this.Invoke(new MethodInvoker(() => { this.ProgressExport.Maximum += folderInfo.EntryCount; }));
                     // Walks the view document by document; the loop ends when GetNextDocument
                     // returns null.
                     Domino.NotesDocument nDoc = folderInfo.GetFirstDocument();
@@ -1221,6 +1228,8 @@ namespace TelmeFen
                         ExportCalendar(subNode, NamedPath);
                     }
                 }
+                // The children are done; the walk at the end is for views.
+                return;
             }
             else
             {
@@ -1450,7 +1459,7 @@ namespace TelmeFen
                             FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create);
                             TextWriter tw = new StreamWriter(fs);
                             tw.Write(Msg.Body);
-                            tw.Flush();
+                            tw.Close();
                             break;
                         default:
                             Msg.Save(AppendFileNumberIfExists(path + ".msg", ".msg"), Aspose.Email.SaveOptions.DefaultMsg);
@@ -1480,7 +1489,7 @@ namespace TelmeFen
                         FileStream fs = new FileStream(AppendFileNumberIfExists(path + ".rtf", ".rtf"), FileMode.Create);
                         TextWriter tw = new StreamWriter(fs);
                         tw.Write(Msg.Body);
-                        tw.Flush();
+                        tw.Close();
                         break;
                     default:
                         Msg.Save(AppendFileNumberIfExists(path + ".msg", ".msg"), Aspose.Email.SaveOptions.DefaultMsg);
@@ -1501,9 +1510,8 @@ namespace TelmeFen
                 {
                     displayName = displayName.Replace(ch, '-');
                 }
-                // The same display name gives the same file name, because this save does not go
-                // through AppendFileNumberIfExists.
-                contact.Save(path + displayName + ".vcf", Aspose.Email.Mapi.ContactSaveFormat.VCard);
+                // A display name already taken gets a "(n)" counter, as other saved files do.
+                contact.Save(AppendFileNumberIfExists(path + displayName + ".vcf", ".vcf"), Aspose.Email.Mapi.ContactSaveFormat.VCard);
             }
 
         }
@@ -1676,17 +1684,20 @@ namespace TelmeFen
                                 }
                                 try
                                 {
+                                    // Contacts went into the PST's Contacts folder above, so
+                                    // they are not added here again.
+                                    bool contact = Node.Tag.ToString().Contains("names");
                                     if (DateFilter)
                                     {
                                         // Delivery dates are compared by day and are inclusive at
                                         // both ends. The progress bar moves on for entries the
                                         // filter leaves out as well.
-                                        if (message.DeliveryTime.Date >= DateFrom.Date && message.DeliveryTime.Date <= DateTo.Date)
+                                        if (!contact && message.DeliveryTime.Date >= DateFrom.Date && message.DeliveryTime.Date <= DateTo.Date)
                                         {
                                             folder.AddMessage(message);
                                         }
                                     }
-                                    else
+                                    else if (!contact)
                                     {
                                         folder.AddMessage(message);
                                     }
@@ -1704,9 +1715,8 @@ namespace TelmeFen
                                     {
                                         using (StreamWriter sw = new StreamWriter(LogFilePath, true))
                                         {
-                                            // Only failures while adding are logged. A failure
-                                            // while converting falls to the outer catch and goes
-                                            // unlogged.
+                                            // A failure while converting falls to the outer catch,
+                                            // which logs it without a subject.
                                             sw.WriteLine(DateTime.Now + ":: " + "File Path : " + Node.Tag + ", Folder : " + folderName + ", Message Subject: " + message.Subject + ", Message Index : " + index + ", Error : " + ex.Message);
                                         }
                                     }
@@ -1715,6 +1725,13 @@ namespace TelmeFen
                             }
                             catch (Exception ex)
                             {
+                                if (CreateLogs)
+                                {
+                                    using (StreamWriter sw = new StreamWriter(LogFilePath, true))
+                                    {
+                                        sw.WriteLine(DateTime.Now + ":: " + "File Path : " + Node.Tag + ", Folder : " + folderName + ", Message Index : " + index + ", Error : " + ex.Message);
+                                    }
+                                }
                             }
                         }
                         CalendarIdTable.Clear();
@@ -2022,15 +2039,18 @@ namespace TelmeFen
                             }
                             try
                             {
+                                // Contacts went into the PST's Contacts folder above, so they
+                                // are not added here again.
+                                bool contact = Node.Tag.ToString().Contains("names") || Node.Text.Contains("Contacts");
                                 if (DateFilter)
                                 {
 
-                                    if (message.DeliveryTime.Date >= DateFrom.Date && message.DeliveryTime.Date <= DateTo.Date)
+                                    if (!contact && message.DeliveryTime.Date >= DateFrom.Date && message.DeliveryTime.Date <= DateTo.Date)
                                     {
                                         folder.AddMessage(message);
                                     }
                                 }
-                                else
+                                else if (!contact)
                                 {
                                     folder.AddMessage(message);
                                 }
@@ -2055,7 +2075,15 @@ namespace TelmeFen
                             index++;
                         }
                         catch (Exception er)
-                        { }
+                        {
+                            if (CreateLogs)
+                            {
+                                using (StreamWriter sw = new StreamWriter(LogFilePath, true))
+                                {
+                                    sw.WriteLine(DateTime.Now + ":: " + "File Path : " + Node.Tag + ", Folder : " + folderName + ", Message Index : " + index + ", Error : " + er.Message);
+                                }
+                            }
+                        }
                     }
                     CalendarIdTable.Clear();
                 }
@@ -2382,7 +2410,6 @@ namespace TelmeFen
                 }));
                 if (folderInfo.EntryCount > 0)
                 {
-                    this.Invoke(new MethodInvoker(() => { this.ProgressExport.Maximum += folderInfo.EntryCount; }));
                     Domino.NotesViewEntryCollection Mails = folderInfo.AllEntries;
                     for (int i = 1; i <= Mails.Count; i++)
                     {
@@ -2503,6 +2530,7 @@ namespace TelmeFen
                                     // so that there is a MapiMessage whose sender address can be
                                     // set.
                                     CalendarA.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    memoryStream.Position = 0;
                                     message1 = MapiMessage.FromStream(memoryStream);
                                     message1.SenderEmailAddress = rr;
                                 }
@@ -2905,6 +2933,7 @@ namespace TelmeFen
                                     }
                                     MemoryStream memoryStream = new MemoryStream();
                                     Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    memoryStream.Position = 0;
                                     MapiMessage message1 = MapiMessage.FromStream(memoryStream);
                                     try
                                     {
@@ -3153,6 +3182,7 @@ namespace TelmeFen
                                         }
                                         MemoryStream memoryStream = new MemoryStream();
                                         Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                        memoryStream.Position = 0;
                                         MapiMessage message1 = MapiMessage.FromStream(memoryStream);
                                         try
                                         {

@@ -175,7 +175,7 @@ namespace TelmeFen
                         Office365Login login = new Office365Login();
                         if (login.ShowDialog() == DialogResult.OK)
                         {
-                            ExportSelectedMails EMails = new ExportSelectedMails(Messages, comboBoxNaming.Text, DesPath, "office365");
+                            ExportSelectedMails EMails = new ExportSelectedMails(login.Client, Messages, comboBoxNaming.Text, DesPath, "office365");
                             if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                             {
                                 this.Close();

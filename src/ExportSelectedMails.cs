@@ -25,6 +25,7 @@ namespace TelmeFen
         string Format;
         string NammingConvention;
         Thread ExportingThread;
+        bool Failed;
 
         private Label labelDate;
         private Label labelSubject;
@@ -54,6 +55,8 @@ namespace TelmeFen
             // Invoke.
             ExportingThread = new Thread(new ThreadStart(Export));
             Load += (sender, e) => ExportingThread.Start();
+            // A window closed before the export has set its result stops the export.
+            FormClosed += (sender, e) => { if (DialogResult != DialogResult.OK && DialogResult != DialogResult.Abort) ExportingThread.Abort(); };
         }
 
         public ExportSelectedMails(IEWSClient client, List<MapiMessage> messages, string namming, string path, string format)
@@ -69,6 +72,8 @@ namespace TelmeFen
             RootFolder = Client.CreateFolder(Client.MailboxInfo.RootUri, "DrabeVo" + " ( " + DateTime.UtcNow.ToLongTimeString().Replace(":", "-").Replace("/", "-") + " )");
             ExportingThread = new Thread(new ThreadStart(Export));
             Load += (sender, e) => ExportingThread.Start();
+            // A window closed before the export has set its result stops the export.
+            FormClosed += (sender, e) => { if (DialogResult != DialogResult.OK && DialogResult != DialogResult.Abort) ExportingThread.Abort(); };
         }
 
         private void Export()
@@ -125,8 +130,10 @@ namespace TelmeFen
                 progressBarExport.Value = progressBarExport.Maximum;
                 labelProgress.Text = "[ Export Completed.. ]";
 
-                // Setting DialogResult closes the window when it was opened with ShowDialog.
-                this.DialogResult = DialogResult.OK;
+                // Setting DialogResult closes the window when it was opened with ShowDialog. A
+                // message that could not be saved makes it Abort, which the caller reports as an
+                // error.
+                this.DialogResult = Failed ? DialogResult.Abort : DialogResult.OK;
             });
         }
 
@@ -146,7 +153,7 @@ namespace TelmeFen
                     labelSubject.Text = message.Subject;
                 });
 
-                // Any failure for one message is swallowed here, so the loop goes on and the bar
+                // A failure for one message is recorded here, so the loop goes on and the bar
                 // still moves forward.
                 try
                 {
@@ -166,6 +173,13 @@ namespace TelmeFen
                         }
                     }
 
+                    // The sender address is cleaned like the subject, so the file stays in the
+                    // destination folder.
+                    string sender = message.SenderEmailAddress ?? "";
+                    foreach (var i in ic)
+                    {
+                        sender = sender.Replace(i, '-');
+                    }
                     switch (NammingConvention)
                     {
                         case "Subject":
@@ -185,18 +199,16 @@ namespace TelmeFen
                             SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + subject).Replace(":", "-"), Format);
                             break;
                         case "From+Subject+Date(DD-MM-YYYY)":
-                            // The sender address is not cleaned with the character list above;
-                            // only colons are replaced, by the outer Replace over the whole name.
-                            SaveAs(message, DestinationPath + "/" + ("[" + message.SenderEmailAddress + "]-" + subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), Format);
+                            SaveAs(message, DestinationPath + "/" + ("[" + sender + "]-" + subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), Format);
                             break;
                         case "From+Subject+Date(YYYY-MM-DD)":
-                            SaveAs(message, DestinationPath + "/" + ("[" + message.SenderEmailAddress + "]-" + subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), Format);
+                            SaveAs(message, DestinationPath + "/" + ("[" + sender + "]-" + subject + " (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ")").Replace(":", "-"), Format);
                             break;
                         case "Date(DD-MM-YYYY)+From+Subject":
-                            SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ") [" + message.SenderEmailAddress + "]-" + (subject)).Replace(":", "-"), Format);
+                            SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ") [" + sender + "]-" + (subject)).Replace(":", "-"), Format);
                             break;
                         case "Date(YYYY-MM-DD)+From+Subject":
-                            SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + "[" + message.SenderEmailAddress + "]" + (subject)).Replace(":", "-"), Format);
+                            SaveAs(message, DestinationPath + "/" + (" (" + message.DeliveryTime.ToString("s").Substring(0, 10) + ") " + "[" + sender + "]" + (subject)).Replace(":", "-"), Format);
                             break;
                         default:
                             SaveAs(message, DestinationPath + "/" + (subject + " (" + message.DeliveryTime.ToString("d").Replace('/', '-') + ")").Replace(":", "-"), Format);
@@ -207,6 +219,7 @@ namespace TelmeFen
 
                 catch (Exception)
                 {
+                    Failed = true;
                 }
         }
 
@@ -257,7 +270,7 @@ namespace TelmeFen
                     break;
                 case "ics":
                     // The cast throws when the message is not a calendar item, and ExportMessage
-                    // swallows that.
+                    // records that.
                     MapiCalendar msgCalendar = (MapiCalendar)message.ToMapiMessageItem();
                     msgCalendar.Save(AppendFileNumberIfExists(path + ".ics", ".ics"), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
                     break;

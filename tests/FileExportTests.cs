@@ -12,11 +12,14 @@ namespace NotesToOffice365.Tests
         [Fact]
         public void ExportAll_WritesOnePstWithEveryFolder()
         {
-            TelmeFen.MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"), Ui.Sample("notebook.nsf"));
+            TelmeFen.MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"), Ui.Sample("notebook.nsf"), Ui.Sample("names.nsf"));
             string dest = Ui.TempDir();
             Assert.Empty(Ui.Export(form, dest));
 
             var entries = Ui.Entries(Ui.Single(dest + "/DrabeVo", "*.pst"));
+            // Contacts go into the PST's Contacts folder alone.
+            Assert.Contains("Contacts/3.eml", entries);
+            Assert.DoesNotContain("names.nsf/Contacts/1.eml", entries);
             Assert.Contains("mail.nsf/Inbox/1.eml", entries);
             Assert.Contains("mail.nsf/Inbox/2.eml", entries);
             Assert.Contains("mail.nsf/Folders/Projects/Q1/1.eml", entries);
@@ -48,14 +51,16 @@ namespace NotesToOffice365.Tests
         [Fact]
         public void ExportSelected_WritesOnlyCheckedFoldersAndTheirSubfolders()
         {
-            TelmeFen.MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
+            TelmeFen.MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"), Ui.Sample("names.nsf"));
             Ui.Tree(form).Nodes[0].Nodes[5].Nodes[0].Checked = true;
+            Ui.Tree(form).Nodes[1].Checked = true;
             Ui.Tick(form, "radioButtonSelected");
             string dest = Ui.TempDir();
             Assert.Empty(Ui.Export(form, dest));
 
             var entries = Ui.Entries(Ui.Single(dest + "/DrabeVo", "Selected Folders*.pst"));
-            Assert.Equal(new[] { "Projects/1.eml", "Projects/Q1/1.eml" }, entries.Where(e => e.EndsWith(".eml")).OrderBy(e => e));
+            // Contacts go into the PST's Contacts folder alone.
+            Assert.Equal(new[] { "Contacts/1.eml", "Contacts/2.eml", "Contacts/3.eml", "Projects/1.eml", "Projects/Q1/1.eml" }, entries.Where(e => e.EndsWith(".eml")).OrderBy(e => e));
         }
 
         [Fact]
@@ -87,6 +92,20 @@ namespace NotesToOffice365.Tests
             Assert.Contains("FN:Ann Lee", ann);
             Assert.Contains("EMAIL;TYPE=INTERNET:ann@acme.com", ann);
             Assert.Contains("ORG:Acme", ann);
+        }
+
+        [Fact]
+        public void Contacts_SameNamesAreNumberedAndFolderViewsWrittenOnce()
+        {
+            string db = Path.Combine(Ui.TempDir(), "names.nsf");
+            string ann = "<document><item name='FullName'><text>Ann Lee</text></item></document>";
+            File.WriteAllText(db, "<database><view name='($Contacts)'>" + ann + ann + "</view><view name='Friends'>" + ann + "</view></database>");
+            TelmeFen.MainForm form = Ui.MainWindow(db);
+            Ui.Tick(form, "radioButtonContacts");
+            string dest = Ui.TempDir();
+            Assert.Empty(Ui.Export(form, dest));
+
+            Assert.Equal(new[] { "Contacts/Ann Lee (1).vcf", "Contacts/Ann Lee.vcf", "Folders/Friends/Ann Lee.vcf" }, Ui.Files(dest + "/DrabeVo/Contacts"));
         }
 
         [Fact]

@@ -22,9 +22,9 @@ namespace NotesToOffice365.Tests
         }
 
         /// <summary>The PST export of all folders, given demo and split options, as the main window makes it.</summary>
-        private static ExportProgress PstExport(MainForm form, string dest, bool demo, bool split = false, decimal size = 1)
+        private static ExportProgress PstExport(MainForm form, string dest, bool demo, bool split = false, decimal size = 1, bool single = true)
         {
-            return new ExportProgress(Ui.Get<List<string>>(form, "NSFFilePaths"), Ui.Tree(form), dest, "all", "Notes Archive", "pst", split, size, "MB", true, demo, false, DateTime.Today, DateTime.Today, false, false);
+            return new ExportProgress(Ui.Get<List<string>>(form, "NSFFilePaths"), Ui.Tree(form), dest, "all", "Notes Archive", "pst", split, size, "MB", single, demo, false, DateTime.Today, DateTime.Today, false, false);
         }
 
         [Fact]
@@ -39,6 +39,11 @@ namespace NotesToOffice365.Tests
             Assert.All(chunks, c => Assert.True(new FileInfo(c).Length <= 0.002m * 1024 * 1024, c + " is " + new FileInfo(c).Length + " bytes"));
             Assert.EndsWith("_1.pst", chunks[0]);
             Assert.Equal(10, chunks.Sum(c => Ui.Entries(c).Count(e => e.EndsWith(".eml"))));
+
+            // One PST a database splits every database, with nothing checked.
+            string perDatabase = Ui.TempDir();
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(PstExport(form, perDatabase, false, true, 0.002m, false)));
+            Assert.NotEmpty(Directory.GetFiles(perDatabase + "/DrabeVo", "mail (*_1.pst"));
         }
 
         [Fact]
@@ -111,6 +116,41 @@ namespace NotesToOffice365.Tests
             };
             Assert.Equal(DialogResult.Cancel, Ui.ShowDialog(aborted));
             Assert.True(abortedWorker.Join(5000));
+
+            ExportProgress pausedAborted = PstExport(form, Ui.TempDir(), false);
+            Thread pausedWorker = null;
+            pausedAborted.Shown += (s, e) =>
+            {
+                while (Ui.Get<ProgressBar>(pausedAborted, "ProgressExport").Value < 20)
+                {
+                    Idle(10);
+                }
+                pausedWorker = Ui.Get<Thread>(pausedAborted, "ExportingThread");
+                Ui.Click(pausedAborted, "btnPause_Click");
+                Idle(200);
+                Ui.Click(pausedAborted, "btnAbort_Click");
+            };
+            Assert.Equal(DialogResult.Cancel, Ui.ShowDialog(pausedAborted));
+            Assert.True(pausedWorker.Join(5000));
+        }
+
+        [Fact]
+        public void ClosingThePickedMessagesExport_StopsIt()
+        {
+            MainForm form = Ui.MainWindow(Inbox(400));
+            ExportSelectedMails export = new ExportSelectedMails(SelectedMessagesTests.Pick(form, Ui.Tree(form).Nodes[0].Nodes[0]), "Subject", Ui.TempDir(), "pst");
+            Thread worker = null;
+            export.Shown += (s, e) =>
+            {
+                while (Ui.Get<ProgressBar>(export, "progressBarExport").Value < 20)
+                {
+                    Idle(10);
+                }
+                worker = Ui.Get<Thread>(export, "ExportingThread");
+                export.Close();
+            };
+            Assert.Equal(DialogResult.Cancel, Ui.ShowDialog(export));
+            Assert.True(worker.Join(5000));
         }
     }
 }

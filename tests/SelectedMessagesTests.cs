@@ -12,7 +12,7 @@ namespace NotesToOffice365.Tests
     public class SelectedMessagesTests
     {
         /// <summary>Selects a folder in the tree and picks every message it lists, as Export Selected takes them.</summary>
-        private static List<MapiMessage> Pick(MainForm form, TreeNode folder)
+        internal static List<MapiMessage> Pick(MainForm form, TreeNode folder)
         {
             Ui.Tree(form).SelectedNode = folder;
             ListView list = Ui.Get<ListView>(form, "listViewMessages");
@@ -52,6 +52,21 @@ namespace NotesToOffice365.Tests
             Office365Login login = Ui.SignIn("ann@acme.com");
             Assert.Equal(DialogResult.OK, Ui.ShowDialog(new ExportSelectedMails(login.Client, Pick(form, mail.Nodes[1]), "Subject", dest, "office365")));
             Assert.Contains("Subject: Re: Project plan", File.ReadAllText(Ui.Single(mailbox, "1.eml")));
+        }
+
+        [Fact]
+        public void PickedMessages_NamedBySenderStayInTheFolderAndFailuresAreReported()
+        {
+            MainForm form = Ui.MainWindow(Ui.Sample("mail.nsf"));
+            TreeNode mail = Ui.Tree(form).Nodes[0];
+            string dest = Ui.TempDir() + "/DrabeVo/";
+
+            // The meeting's sender address is the Notes name CN=Ann Lee/O=Acme.
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(new ExportSelectedMails(Pick(form, mail.Nodes[3]), "From+Subject+Date(YYYY-MM-DD)", dest, "ics")));
+            Assert.True(File.Exists(dest + "/DrabeVo/[CN=Ann Lee-O=Acme]-Team meeting (2024-03-11).ics"));
+
+            // Mail is not a calendar item, so none of it can be written as ICS.
+            Assert.Equal(DialogResult.Abort, Ui.ShowDialog(new ExportSelectedMails(Pick(form, mail.Nodes[0]), "Subject", dest, "ics")));
         }
 
         [Fact]
