@@ -132,10 +132,10 @@ namespace TelmeFen
             return new NSFTreeNode(title + " (" + view.EntryCount + ")") { Title = title, Name = view.Name, Tag = NSFFilePath, ToolTipText = tip };
         }
 
-        /// <summary>The first node whose text contains the name, or null.</summary>
+        /// <summary>The first node whose title is the name, or null.</summary>
         private NSFTreeNode Find(TreeNodeCollection Nodes, string Name)
         {
-            return Nodes.Cast<NSFTreeNode>().FirstOrDefault(n => n.Text.Contains(Name));
+            return Nodes.Cast<NSFTreeNode>().FirstOrDefault(n => n.Title == Name);
         }
 
         private void treeViewNSF_AfterCheck(object sender, TreeViewEventArgs e)

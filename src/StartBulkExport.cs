@@ -96,9 +96,10 @@ namespace TelmeFen
                 // Example: a time of "10:15:30 AM" gives "logs (101530 AM ).log".
                 LogFilePath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/DrabeVo/logs (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).log";
             }
-            // This is a static event. The form stays subscribed for its lifetime and reacts to any
+            // This is a static event. The form stays subscribed until it closes and reacts to any
             // adapter going up or down.
             NetworkChange.NetworkAvailabilityChanged += AvailabilityChanged;
+            FormClosed += (sender, e) => NetworkChange.NetworkAvailabilityChanged -= AvailabilityChanged;
             NSF = new NSFUtility(session);
         }
 
@@ -115,7 +116,12 @@ namespace TelmeFen
                 {
                     btnPause.Text = "Pause";
                 }));
-                ExportingThread.Resume();
+                // Only a paused thread can be resumed; the network may return without having
+                // paused it.
+                if ((ExportingThread.ThreadState & ThreadState.Suspended) != 0)
+                {
+                    ExportingThread.Resume();
+                }
                 if (CreateLogs)
                 {
                     using (StreamWriter file = new StreamWriter(LogFilePath, true))
@@ -149,9 +155,14 @@ namespace TelmeFen
         private void btnAbort_Click(object sender, EventArgs e)
         {
             // Aborting also closes the dialog with the Abort result, so the caller can tell it
-            // apart from OK and None.
-            if (ExportingThread != null && ExportingThread.ThreadState == ThreadState.Running)
+            // apart from OK and None. A paused thread is resumed first, because Abort throws on a
+            // suspended thread.
+            if (ExportingThread != null && ExportingThread.IsAlive)
             {
+                if ((ExportingThread.ThreadState & ThreadState.Suspended) != 0)
+                {
+                    ExportingThread.Resume();
+                }
                 ExportingThread.Abort();
                 this.DialogResult = System.Windows.Forms.DialogResult.Abort;
                 this.Close();
@@ -392,9 +403,9 @@ namespace TelmeFen
             foreach (var item in Nodes)
             {
                 NSFTreeNode node = item as NSFTreeNode;
-                // This is a substring match on the display text, which includes the " (n)" count
-                // suffix. The first match in collection order wins.
-                if (node.Text.Contains(Name))
+                // The title is matched, because the display text carries the " (n)" count suffix.
+                // The first match in collection order wins.
+                if (node.Title == Name)
                 {
                     fnode = node;
                     break;
@@ -541,9 +552,13 @@ namespace TelmeFen
                                         }
                                     }
                                 }
-                                // Only accounts whose export finished without an exception
-                                // reaching here are counted. This decides the final dialog result.
-                                count += 1;
+                                // Only accounts whose file opened and whose export finished
+                                // without an exception reaching here are counted. This decides the
+                                // final dialog result.
+                                if (NSFTree.Nodes.Count > 0)
+                                {
+                                    count += 1;
+                                }
                             }
                             catch (Exception eex)
                             {
@@ -562,7 +577,7 @@ namespace TelmeFen
                             {
                                 using (StreamWriter file = new StreamWriter(LogFilePath, true))
                                 {
-                                    file.WriteLine(DateTime.Now + ":: Error : " + "Invalid email or password!", "Unable To Connect" + account.Username);
+                                    file.WriteLine(DateTime.Now + ":: Error : " + "Invalid email or password! Unable To Connect " + account.Username);
                                 }
                             }
                             MessageBox.Show("Invalid email or password!", "Unable To Connect" + account.Username, MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -659,10 +674,6 @@ namespace TelmeFen
                 }));
                 if (nsfFolder.EntryCount > 0)
                 {
-                    this.Invoke(new MethodInvoker(delegate
-                    {
-                        ProgressExport.Maximum = ProgressExport.Maximum + nsfFolder.EntryCount;
-                    }));
                     NotesViewEntryCollection nsfEntries = nsfFolder.AllEntries;
                     // Notes entry collections are 1-based, so rows run from 1 to Count inclusive.
                     for (int row = 1; row <= nsfEntries.Count; row++)
@@ -677,8 +688,8 @@ namespace TelmeFen
                             }
                             NotesDocument rowDoc = nsfEntries.GetNthEntry(row).Document;
                             MapiMessage msg = NSF.ToMapiContact(rowDoc);
-                            // A row that fails to convert or upload is skipped silently. It does
-                            // not advance the progress bar or count.
+                            // A row that fails to convert or upload is logged and skipped. It
+                            // does not advance the progress bar or count.
                             Client.CreateContact((MapiContact)msg.ToMapiMessageItem());
                             this.Invoke(new MethodInvoker(delegate
                             {
@@ -689,9 +700,15 @@ namespace TelmeFen
                             }));
                             count++;
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-
+                            if (CreateLogs)
+                            {
+                                using (StreamWriter file = new StreamWriter(LogFilePath, true))
+                                {
+                                    file.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Index : " + count + ", Error : " + ex.Message);
+                                }
+                            }
                         }
                     }
                     count = 0;
@@ -840,6 +857,7 @@ namespace TelmeFen
                                     // MapiMessage so that a sender address can be set on it. A
                                     // sender the library rejects is ignored.
                                     cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    stream.Position = 0;
                                     MapiMessage msgstr = MapiMessage.FromStream(stream);
                                     try
                                     {
@@ -1054,7 +1072,7 @@ namespace TelmeFen
                                 {
                                     msg = NSF.ToMapiContact(rowDoc);
                                 }
-                                else if (nsfFolder.IsCalendar && !CalendarToPrimary)
+                                else if (nsfFolder.IsCalendar)
                                 {
                                     cal = NSF.ToCalendar(rowDoc);
                                 }
@@ -1112,6 +1130,7 @@ namespace TelmeFen
                                     }
                                     MemoryStream stream = new MemoryStream();
                                     cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    stream.Position = 0;
                                     MapiMessage msgstr = MapiMessage.FromStream(stream);
                                     try
                                     {
@@ -1258,6 +1277,8 @@ namespace TelmeFen
                             }
                             NotesDocument rowDoc = nsfEntries.GetNthEntry(row).Document;
                             MapiCalendar cal = NSF.ToCalendar(rowDoc);
+                            // The subject is kept for the log line of a failing row.
+                            msg.Subject = cal.Subject;
                             string sender = NSF.DisplayString(rowDoc.GetItemValue("Principal"));
                             if (sender.Contains("CN="))
                             {
@@ -1265,6 +1286,7 @@ namespace TelmeFen
                             }
                             MemoryStream stream = new MemoryStream();
                             cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                            stream.Position = 0;
                             MapiMessage msgstr = MapiMessage.FromStream(stream);
                             try
                             {

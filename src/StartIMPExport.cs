@@ -72,6 +72,7 @@ namespace TelmeFen
                 LogFilePath = (Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "/DrabeVo/logs (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).log");
             }
             NetworkChange.NetworkAvailabilityChanged += new NetworkAvailabilityChangedEventHandler(AvailabilityChanged);
+            FormClosed += (sender, e) => NetworkChange.NetworkAvailabilityChanged -= AvailabilityChanged;
             NSF = new MailsDaddy.NSFUtility(session);
         }
 
@@ -88,7 +89,11 @@ namespace TelmeFen
                 {
                     btnPause.Text = "Pause";
                 }));
-                ExportingThread.Resume();
+                // Only a paused thread can be resumed; the user may have resumed it already.
+                if ((ExportingThread.ThreadState & ThreadState.Suspended) != 0)
+                {
+                    ExportingThread.Resume();
+                }
                 if (CreateLogs)
                 {
                     // Each log line opens the file in append mode and closes it, so lines already
@@ -121,10 +126,13 @@ namespace TelmeFen
 
         private void btnAbort_Click(object sender, EventArgs e)
         {
-            // Only a thread in the Running state is aborted. While paused its state includes
-            // Suspended, so the click then has no effect.
-            if (ExportingThread != null && ExportingThread.ThreadState == ThreadState.Running)
+            // A paused thread is resumed first, because Abort throws on a suspended thread.
+            if (ExportingThread != null && ExportingThread.IsAlive)
             {
+                if ((ExportingThread.ThreadState & ThreadState.Suspended) != 0)
+                {
+                    ExportingThread.Resume();
+                }
                 ExportingThread.Abort();
                 DialogResult = DialogResult.Abort;
                 Close();
@@ -355,16 +363,16 @@ namespace TelmeFen
         }
 
         /// <summary>
-        /// Matches on a substring of Text because node texts carry a count suffix, e.g. "Projects
-        /// (12)". The first node in collection order whose text contains Name wins, so "Work" also
-        /// matches "Homework (3)". Returns null when nothing matches.
+        /// Matches on Title because node texts carry a count suffix, e.g. "Projects (12)". The
+        /// first node in collection order whose title is Name wins. Returns null when nothing
+        /// matches.
         /// </summary>
         private NSFTreeNode Find(TreeNodeCollection Nodes, string Name)
         {
             NSFTreeNode node = null;
             foreach (NSFTreeNode n in Nodes)
             {
-                if (n.Text.Contains(Name))
+                if (n.Title == Name)
                 {
                     node = n;
                     break;
@@ -415,7 +423,7 @@ namespace TelmeFen
                             NSFFilePath = account.File;
                             NSFTree.Nodes.Clear();
                             NSFTree = GenerateTree(NSFFilePath);
-                            // Failures from here on are only logged. Error is not set and i is not
+                            // Failures from here on are logged and kept in Error, and i is not
                             // raised for this account.
                             try
                             {
@@ -515,6 +523,7 @@ namespace TelmeFen
                             }
                             catch (Exception exp)
                             {
+                                Error = exp.Message;
                                 if (CreateLogs)
                                 {
                                     using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
@@ -624,10 +633,6 @@ namespace TelmeFen
                 }));
                 if (folderInfo.EntryCount > 0)
                 {
-                    this.Invoke((MethodInvoker)(() =>
-                    {
-                        ProgressExport.Maximum = ProgressExport.Maximum + folderInfo.EntryCount;
-                    }));
                     Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
                     MapiContact c = new MapiContact();
                     // Entry positions in a Notes collection start at 1, so the loop runs from 1
@@ -813,6 +818,7 @@ namespace TelmeFen
                                     // turned into a MailMessage for AppendMessage.
                                     MemoryStream CalConvert = new MemoryStream();
                                     CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    CalConvert.Position = 0;
                                     MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
                                     // If the organizer string cannot be set as the sender, the
                                     // error is ignored and the item keeps its converted sender.
@@ -966,7 +972,7 @@ namespace TelmeFen
                             }
                             else if (Node.Title.Contains("Contacts"))
                             {
-                                folder = Client.GetFolderInfo(Client.MailboxInfo.ContactsUri);
+                                folder = Client.GetFolderInfo(Mailbox.ContactsUri);
                             }
                             else
                             {
@@ -1086,6 +1092,7 @@ namespace TelmeFen
                                     }
                                     MemoryStream CalConvert = new MemoryStream();
                                     CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    CalConvert.Position = 0;
                                     MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
                                     try
                                     {
@@ -1238,6 +1245,7 @@ namespace TelmeFen
                             }
                             MemoryStream CalConvert = new MemoryStream();
                             CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                            CalConvert.Position = 0;
                             MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
                             try
                             {

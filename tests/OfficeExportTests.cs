@@ -92,6 +92,11 @@ namespace NotesToOffice365.Tests
             Assert.Equal(2, export.Count);
             Assert.Equal(2, Directory.GetFiles(Path.Combine(mailboxes, "ann@acme.com/Inbox")).Length);
             Assert.Equal(3, Directory.GetFiles(Path.Combine(mailboxes, "bob@acme.com/Contacts")).Length);
+
+            // Calendar to primary adds the appointments to the primary calendar as well.
+            StartBulkExport calendars = new StartBulkExport(accounts.Take(1).ToList(), true, true, false, "Notes Archive", false, DateTime.Today, DateTime.Today, false, true, false);
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(calendars));
+            Assert.Equal(4, Directory.GetFiles(Path.Combine(mailboxes, "ann@acme.com/Calendar")).Length);
         }
 
         [Fact]
@@ -110,6 +115,25 @@ namespace NotesToOffice365.Tests
             Assert.Equal(2, export.Count);
             Assert.Equal(new[] { "1.eml", "2.eml" }, Ui.Files(Path.Combine(mailboxes, "cy@acme.com/Notes Archive/mail.nsf/Inbox")));
             Assert.Equal(3, Directory.GetFiles(Path.Combine(mailboxes, "dan@acme.com/Notes Archive/names.nsf/Contacts")).Length);
+        }
+
+        [Fact]
+        public void ImpersonationExport_ToPrimaryFillsEachAccountsOwnFolders()
+        {
+            string mailboxes = Ui.Mailboxes();
+            Office365Login admin = Ui.SignIn("admin@acme.com");
+            string db = Path.Combine(Ui.TempDir(), "team.nsf");
+            string mail = "<document><item name='Subject'><text>Note</text></item></document>";
+            string contact = "<document><item name='FullName'><text>Eve Fox</text></item></document>";
+            File.WriteAllText(db, "<database><view name='($Contacts)'>" + contact + "</view><view name='Old Work'>" + mail + "</view><view name='Work\\Q1'>" + mail + "</view></database>");
+            var accounts = new List<IMPAccount> { new IMPAccount { File = db, Username = "cy@acme.com" } };
+            StartIMPExport export = new StartIMPExport(admin.Client, accounts, true, true, false, "Notes Archive", false, DateTime.Today, DateTime.Today, false, false, false);
+            Assert.Equal(DialogResult.OK, Ui.ShowDialog(export));
+
+            string[] files = Ui.Files(Path.Combine(mailboxes, "cy@acme.com"));
+            Assert.Single(files, f => f.StartsWith("Contacts/"));
+            Assert.Contains("Folders/Work/Q1/1.eml", files);
+            Assert.False(Directory.Exists(Path.Combine(mailboxes, "admin@acme.com/Contacts")) && Directory.EnumerateFileSystemEntries(Path.Combine(mailboxes, "admin@acme.com/Contacts")).Any());
         }
     }
 }

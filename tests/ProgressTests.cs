@@ -135,6 +135,39 @@ namespace NotesToOffice365.Tests
         }
 
         [Fact]
+        public void BulkAndImpersonationExports_AbortWhilePaused()
+        {
+            Ui.Mailboxes();
+            string db = Inbox(400);
+            Office365Login admin = Ui.SignIn("admin@acme.com");
+            Form[] exports =
+            {
+                new StartBulkExport(new List<Account> { new Account { File = db, Username = "ann@acme.com", Password = "a" } }, false, true, false, "Notes Archive", false, DateTime.Today, DateTime.Today, false, false, false),
+                new StartIMPExport(admin.Client, new List<IMPAccount> { new IMPAccount { File = db, Username = "cy@acme.com" } }, false, true, false, "Notes Archive", false, DateTime.Today, DateTime.Today, false, false, false)
+            };
+            foreach (Form export in exports)
+            {
+                Thread worker = null;
+                export.Shown += (s, e) =>
+                {
+                    while (Ui.Get<ProgressBar>(export, "ProgressExport").Value < 20)
+                    {
+                        Idle(10);
+                    }
+                    worker = Ui.Get<Thread>(export, "ExportingThread");
+                    Ui.Click(export, "btnPause_Click");
+                    Idle(200);
+                    Ui.Click(export, "btnAbort_Click");
+                };
+                // The click closes the dialog, before the time given runs out.
+                var messages = new List<string>();
+                Ui.ShowDialog(export, messages, 20);
+                Assert.Empty(messages);
+                Assert.True(worker.Join(5000));
+            }
+        }
+
+        [Fact]
         public void ClosingThePickedMessagesExport_StopsIt()
         {
             MainForm form = Ui.MainWindow(Inbox(400));
