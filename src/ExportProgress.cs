@@ -113,18 +113,18 @@ namespace TelmeFen
         //=========================================================================================================
         private TreeksLicensingLibrary2.EasyIntegration.TLLInterface tlli = new TreeksLicensingLibrary2.EasyIntegration.TLLInterface(TelmeFen.Properties.Resources.NotesToOffice365, "LICENSE_KEY_PLACEHOLDER");
         //================================================================================================================
-        private char[] ic = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        private char[] InvalidFileNameChars = new char[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
         /// <summary>
         /// Characters that TrimEnd strips from a node's text: trailing digits, brackets and spaces,
         /// so "Inbox (12)" becomes "Inbox". Any trailing run of them goes, so a name that itself
         /// ends in a digit loses that digit too.
         /// </summary>
-        private char[] c = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
+        private char[] CountSuffixChars = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')', ' ' };
         /// <summary>
         /// TrimEnd with this set removes any trailing run of these letters and dots in either case,
         /// not only the literal suffix. "mail.nsf" and "mail.NSF" both become "mail".
         /// </summary>
-        private char[] nsf = new char[] { '.', 'n', 's', 'f', 'N', 'S', 'F' };
+        private char[] NsfExtensionChars = new char[] { '.', 'n', 's', 'f', 'N', 'S', 'F' };
         //-------------------------------------------------------------------------------------------------------
         public ExportProgress(List<string> nsffilepaths, TreeView tree, string path, string option, string archivename, string format, bool splitoption, decimal splitsize, string sizeunit, bool single, bool demo, bool datefilter, DateTime from, DateTime to, bool excludeall, bool logs)
         {
@@ -677,11 +677,11 @@ namespace TelmeFen
                                     IsNodeSelected(Node);
                                     if (IsNodesSelected)
                                     {
-                                        AppFilePath = (Path.GetTempPath() + "/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst");
+                                        AppFilePath = (Path.GetTempPath() + "/" + Node.Title.TrimEnd(NsfExtensionChars) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst");
 
                                         using (PersonalStorage pst = PersonalStorage.Create(AppFilePath, FileFormatVersion.Unicode))
                                         {
-                                            pst.Store.ChangeDisplayName(Node.Title.TrimEnd(nsf));
+                                            pst.Store.ChangeDisplayName(Node.Title.TrimEnd(NsfExtensionChars));
                                             // Children are exported into the PST root, so the
                                             // database node itself gets no folder.
                                             foreach (NSFTreeNode subNode in Node.Nodes)
@@ -754,9 +754,9 @@ namespace TelmeFen
                                     }
                                     // One PST per checked database, placed directly in DrabeVo
                                     // and named like "mail (140509 ).pst".
-                                    using (PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/DrabeVo/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst", FileFormatVersion.Unicode))
+                                    using (PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/DrabeVo/" + Node.Title.TrimEnd(NsfExtensionChars) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst", FileFormatVersion.Unicode))
                                     {
-                                        pst.Store.ChangeDisplayName(Node.Title.TrimEnd(nsf));
+                                        pst.Store.ChangeDisplayName(Node.Title.TrimEnd(NsfExtensionChars));
                                         foreach (NSFTreeNode subNode in Node.Nodes)
                                         {
                                             ExportPst(pst, subNode, pst.RootFolder);
@@ -908,10 +908,10 @@ namespace TelmeFen
                                 {
                                     // Every database is split, whatever is checked.
                                     {
-                                        AppFilePath = Path.GetTempPath() + "/" + Node.Title.TrimEnd(nsf) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
+                                        AppFilePath = Path.GetTempPath() + "/" + Node.Title.TrimEnd(NsfExtensionChars) + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst";
                                         using (PersonalStorage pst = PersonalStorage.Create(AppFilePath, FileFormatVersion.Unicode))
                                         {
-                                            pst.Store.ChangeDisplayName(Node.Title.TrimEnd(nsf));
+                                            pst.Store.ChangeDisplayName(Node.Title.TrimEnd(NsfExtensionChars));
                                             foreach (NSFTreeNode subNode in Node.Nodes)
                                             {
                                                 ExportAllPst(pst, subNode, pst.RootFolder);
@@ -1002,7 +1002,7 @@ namespace TelmeFen
                                 // the display name below trims it.
                                 using (PersonalStorage pst = PersonalStorage.Create(DestinationPath + "/DrabeVo/" + Node.Title + " (" + DateTime.Now.ToLongTimeString().Replace(":", "").Replace("/", "") + " ).pst", FileFormatVersion.Unicode))
                                 {
-                                    pst.Store.ChangeDisplayName(Node.Title.TrimEnd(nsf));
+                                    pst.Store.ChangeDisplayName(Node.Title.TrimEnd(NsfExtensionChars));
                                     foreach (NSFTreeNode subNode in Node.Nodes)
                                     {
                                         ExportAllPst(pst, subNode, pst.RootFolder);
@@ -1119,7 +1119,7 @@ namespace TelmeFen
             // child nodes. Folder names come from Text with trailing digits, brackets and spaces
             // trimmed.
             int index = 0;
-            string folderName = Node.Text.TrimEnd(c);
+            string folderName = Node.Text.TrimEnd(CountSuffixChars);
             string NamedPath = path + "/" + folderName;
             if (!Directory.Exists(NamedPath))
             {
@@ -1213,7 +1213,7 @@ namespace TelmeFen
             // Writes each entry of a calendar view as an .ics file under path/<view name>, then
             // recurses into the child nodes.
             int index = 0;
-            string folderName = Node.Text.TrimEnd(c);
+            string folderName = Node.Text.TrimEnd(CountSuffixChars);
             string NamedPath = path + "/" + folderName;
             if (!Directory.Exists(NamedPath))
             {
@@ -1380,11 +1380,11 @@ namespace TelmeFen
                                 }
                                 string appName = message.Subject;
                                 // An empty or null subject becomes "(no subject)". Otherwise every
-                                // character from ic becomes '-', so "Re: a/b" gives "Re- a-b".
+                                // character from InvalidFileNameChars becomes '-', so "Re: a/b" gives "Re- a-b".
                                 if (appName == "" || appName == null) { appName = "(no subject)"; }
                                 else
                                 {
-                                    foreach (char c in ic)
+                                    foreach (char c in InvalidFileNameChars)
                                     {
                                         appName = appName.Replace(c, '-');
                                     }
@@ -1506,7 +1506,7 @@ namespace TelmeFen
             MapiContact contact = message.ToMapiMessageItem() as MapiContact;
             {
                 string displayName = contact.NameInfo.DisplayName.Replace("|", "");
-                foreach (char ch in ic)
+                foreach (char ch in InvalidFileNameChars)
                 {
                     displayName = displayName.Replace(ch, '-');
                 }
@@ -1525,7 +1525,7 @@ namespace TelmeFen
             if (appname == null || appname == "") { appname = "(no subject)"; }
             else
             {
-                foreach (char c in ic)
+                foreach (char c in InvalidFileNameChars)
                 {
                     appname = appname.Replace(c, '-');
                 }
@@ -1780,7 +1780,7 @@ namespace TelmeFen
                 int index = 0;
                 if (Node.Checked)
                 {
-                    folderName = Node.Text.TrimEnd(c); //node name
+                    folderName = Node.Text.TrimEnd(CountSuffixChars); //node name
                     if (Node.Tag != null)
                     {
                         folderId = Node.Name;//node guid
@@ -2918,7 +2918,7 @@ namespace TelmeFen
                                 if (subject == "" || subject == null) { subject = "(no subject)"; }
                                 else
                                 {
-                                    foreach (char c in ic)
+                                    foreach (char c in InvalidFileNameChars)
                                     {
                                         subject = subject.Replace(c, '-');
                                     }
@@ -3167,7 +3167,7 @@ namespace TelmeFen
                                     if (subject == "" || subject == null) { subject = "(no subject)"; }
                                     else
                                     {
-                                        foreach (char c in ic)
+                                        foreach (char c in InvalidFileNameChars)
                                         {
                                             subject = subject.Replace(c, '-');
                                         }
@@ -3388,7 +3388,7 @@ namespace TelmeFen
                                     if (subject == "" || subject == null) { subject = "(no subject)"; }
                                     else
                                     {
-                                        foreach (char c in ic)
+                                        foreach (char c in InvalidFileNameChars)
                                         {
                                             subject = subject.Replace(c, '-');
                                         }

@@ -141,8 +141,7 @@ namespace TelmeFen
         /// <summary>
         /// Each of these characters in a subject becomes '-' in the file name.
         /// </summary>
-        char[] ic = new char[] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
-        char[] c = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', '(', ')',' ' };
+        char[] InvalidFileNameChars = new char[] { '\\', '/', ':', '*', '?', '\"', '<', '>', '|', '[', ']', '^', '`', '~' };
         private void ExportMessage(MapiMessage message)
         {
             this.Invoke((MethodInvoker)delegate
@@ -167,7 +166,7 @@ namespace TelmeFen
                     }
                     else
                     {
-                        foreach (var i in ic)
+                        foreach (var i in InvalidFileNameChars)
                         {
                             subject = subject.Replace(i, '-');
                         }
@@ -176,7 +175,7 @@ namespace TelmeFen
                     // The sender address is cleaned like the subject, so the file stays in the
                     // destination folder.
                     string sender = message.SenderEmailAddress ?? "";
-                    foreach (var i in ic)
+                    foreach (var i in InvalidFileNameChars)
                     {
                         sender = sender.Replace(i, '-');
                     }

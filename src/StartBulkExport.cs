@@ -58,7 +58,7 @@ namespace TelmeFen
         /// These characters are replaced with '-' in subjects before they are shown in the progress
         /// label.
         /// </summary>
-        char[] ic = { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        char[] InvalidFileNameChars = { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
         public NotesDatabase NSFDatabase { get; set; }
         public string Error { get; set; }
 
@@ -827,10 +827,10 @@ namespace TelmeFen
                                 }
                                 else
                                 {
-                                    // Each character in ic becomes '-'. Example: "Re: Q3/Q4"
+                                    // Each character in InvalidFileNameChars becomes '-'. Example: "Re: Q3/Q4"
                                     // becomes "Re- Q3-Q4". The result is only used for the
                                     // progress label.
-                                    foreach (char c in ic)
+                                    foreach (char c in InvalidFileNameChars)
                                     {
                                         subject = subject.Replace(c, '-');
                                     }
@@ -1110,7 +1110,7 @@ namespace TelmeFen
                                 }
                                 else
                                 {
-                                    foreach (char c in ic)
+                                    foreach (char c in InvalidFileNameChars)
                                     {
                                         subject = subject.Replace(c, '-');
                                     }

@@ -38,7 +38,7 @@ namespace TelmeFen
         /// <summary>
         /// These are characters not allowed in filenames
         /// </summary>
-        private char[] ic = new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
+        private char[] InvalidFileNameChars = new[] { '\\', '/', ':', '*', '?', '"', '<', '>', '|', '[', ']', '^', '`', '~' };
         public string Error { get; set; }
         /// <summary>
         /// The same Notes session serves the tree building and the item conversions.
@@ -794,7 +794,7 @@ namespace TelmeFen
                                 {
                                     // The cleaned subject is used only for the progress label. The
                                     // uploaded item keeps its own subject.
-                                    foreach (char c in ic) subject = subject.Replace(c, '-');
+                                    foreach (char c in InvalidFileNameChars) subject = subject.Replace(c, '-');
                                 }
                                 this.Invoke((MethodInvoker)(() =>
                                 {
@@ -1077,7 +1077,7 @@ namespace TelmeFen
                                 }
                                 else
                                 {
-                                    foreach (char c in ic) subject = subject.Replace(c, '-');
+                                    foreach (char c in InvalidFileNameChars) subject = subject.Replace(c, '-');
                                 }
                                 this.Invoke((MethodInvoker)(() =>
                                 {
