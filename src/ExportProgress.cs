@@ -155,7 +155,7 @@ namespace TelmeFen
             NSF = new NSFUtility(session);
             // Creates the "DrabeVo" output folder under the destination up front; CreateDirectory
             // does nothing when it already exists.
-            System.IO.DirectoryInfo DrabeVo = Directory.CreateDirectory(DestinationPath + "/DrabeVo");
+            Directory.CreateDirectory(DestinationPath + "/DrabeVo");
         }
         // To Office
         public ExportProgress(IEWSClient client, List<string> nsffilepaths, TreeView tree, string path, string option, string archivename, string format, string officeExportOption, bool splitoption, decimal splitsize, string sizeunit, bool single, bool demo, bool datefilter, DateTime from, DateTime to, bool excludeall, bool logs)
@@ -437,7 +437,7 @@ namespace TelmeFen
                     {
                         Directory.CreateDirectory(DestinationPath + "/DrabeVo/Calendar");
                     }
-                    string path2;
+                    string calendarPath;
                     foreach (NSFTreeNode node in this.PstTree.Nodes)
                     {
                         string path = DestinationPath + "/DrabeVo/Calendar/";
@@ -447,9 +447,9 @@ namespace TelmeFen
                             {
                                 // Each database gets its own folder named after its file: Tag
                                 // "C:\data\mail.nsf" gives "DrabeVo/Calendar/mail".
-                                path2 = path + Path.GetFileNameWithoutExtension(subNode.Tag.ToString());
-                                if (!Directory.Exists(path2)) { Directory.CreateDirectory(path2); }
-                                ExportCalendar(subNode, path2);
+                                calendarPath = path + Path.GetFileNameWithoutExtension(subNode.Tag.ToString());
+                                if (!Directory.Exists(calendarPath)) { Directory.CreateDirectory(calendarPath); }
+                                ExportCalendar(subNode, calendarPath);
                             }
                         }
                         index++;
@@ -1566,7 +1566,7 @@ namespace TelmeFen
                     // items.
                     if (Node.Tag != null)
                     {
-                        folderId = Node.Name;//node guid
+                        folderId = Node.Name;
                     }
                     else
                     {
@@ -1783,7 +1783,7 @@ namespace TelmeFen
                     folderName = Node.Text.TrimEnd(CountSuffixChars); //node name
                     if (Node.Tag != null)
                     {
-                        folderId = Node.Name;//node guid
+                        folderId = Node.Name;
                     }
                     else
                     {
@@ -1933,7 +1933,7 @@ namespace TelmeFen
             {
                 int index = 0;
                 folderName = Node.Title; //node name
-                folderId = Node.Name;//node guid
+                folderId = Node.Name;
                 if (CreateLogs)
                 {
                     using (StreamWriter sw = new StreamWriter(LogFilePath, true))
@@ -2112,7 +2112,7 @@ namespace TelmeFen
                 {
                     int index = 0;
                     folderName = Node.Title; //node name
-                    folderId = Node.Name;//node guid
+                    folderId = Node.Name;
                     this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Creating Folder : " + folderName + " ]"; }));
                     #region Create Folders in Pst
                     //create folder in pst
@@ -2265,30 +2265,30 @@ namespace TelmeFen
             if (Node.Checked && (!ExcludeAll || Node.Title != "All"))
             {
                 folderName = Node.Title; //node name                
-                string path1 = path + "/" + folderName;
+                string folderPath = path + "/" + folderName;
                 if (Node.Tag != null && Node.Name != null && Node.Tag != "")
                 {
-                    folderId = Node.Name;//node guid
+                    folderId = Node.Name;
                 }
                 else
                 {
                     folderId = null;
                     this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Creating Folder : " + folderName + " ]"; }));
-                    if (!Directory.Exists(path1))
+                    if (!Directory.Exists(folderPath))
                     {
-                        Directory.CreateDirectory(path1);
+                        Directory.CreateDirectory(folderPath);
                     }
                 }
                 // The directory for a view node is created by ExtractFolder.
                 if (folderId != null && folderId != "" && (!ExcludeAll || folderName != "All"))
                 {
                     NSFDatabase = session.GetDatabase("", Node.Tag.ToString());
-                    ExtractFolder(NSFDatabase.GetView(folderId), Node, "msg", path1);
+                    ExtractFolder(NSFDatabase.GetView(folderId), Node, "msg", folderPath);
                     if (Node.Nodes.Count > 0)
                     {
                         foreach (NSFTreeNode subNode in Node.Nodes)
                         {
-                            ExportMsg(subNode, path1);
+                            ExportMsg(subNode, folderPath);
                         }
                     }
                 }
@@ -2298,7 +2298,7 @@ namespace TelmeFen
                     {
                         foreach (NSFTreeNode subNode in Node.Nodes)
                         {
-                            ExportMsg(subNode, path1);
+                            ExportMsg(subNode, folderPath);
                         }
                     }
                 }
@@ -2321,29 +2321,29 @@ namespace TelmeFen
             if (Node.Checked && (!ExcludeAll || Node.Title != "All"))
             {
                 folderName = Node.Title; //node name
-                string path1 = path + "/" + folderName;
+                string folderPath = path + "/" + folderName;
                 if (Node.Tag != null && Node.Name != null && Node.Tag != "")
                 {
-                    folderId = Node.Name;//node guid
+                    folderId = Node.Name;
                 }
                 else
                 {
                     folderId = null;
                     this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Creating Folder : " + folderName + " ]"; }));
-                    if (!Directory.Exists(path1))
+                    if (!Directory.Exists(folderPath))
                     {
-                        Directory.CreateDirectory(path1);
+                        Directory.CreateDirectory(folderPath);
                     }
                 }
                 if (folderId != null && folderId != "" && (!ExcludeAll || folderName != "All"))
                 {
                     NSFDatabase = session.GetDatabase("", Node.Tag.ToString());
-                    ExtractFolder(NSFDatabase.GetView(folderId), Node, "eml", path1);
+                    ExtractFolder(NSFDatabase.GetView(folderId), Node, "eml", folderPath);
                     if (Node.Nodes.Count > 0)
                     {
                         foreach (NSFTreeNode subNode in Node.Nodes)
                         {
-                            ExportEml(subNode, path1);
+                            ExportEml(subNode, folderPath);
                         }
                     }
                 }
@@ -2353,7 +2353,7 @@ namespace TelmeFen
                     {
                         foreach (NSFTreeNode subNode in Node.Nodes)
                         {
-                            ExportEml(subNode, path1);
+                            ExportEml(subNode, folderPath);
                         }
                     }
                 }
@@ -2478,21 +2478,21 @@ namespace TelmeFen
                     this.labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                 }));
                 string subject = "";
-                ExchangeFolderInfo folderr = folder;
+                ExchangeFolderInfo targetFolder = folder;
                 // Folders are created only when the view has entries, so empty views leave no
                 // folder behind.
                 if (folderInfo.EntryCount > 0)
                 {
                     if (!ExportToPrimary)
                     {
-                        ExchangeFolderInfo CalendarFolder = new ExchangeFolderInfo();
-                        if (!Client.FolderExists(folder.Uri, Path.GetFileName(Node.Tag.ToString()), out CalendarFolder))
+                        ExchangeFolderInfo databaseFolder = new ExchangeFolderInfo();
+                        if (!Client.FolderExists(folder.Uri, Path.GetFileName(Node.Tag.ToString()), out databaseFolder))
                         {
-                            CalendarFolder = Client.CreateFolder(folder.Uri, Path.GetFileName(Node.Tag.ToString()));
+                            databaseFolder = Client.CreateFolder(folder.Uri, Path.GetFileName(Node.Tag.ToString()));
                         }
-                        if (!Client.FolderExists(CalendarFolder.Uri, "Calendar", out folderr))
+                        if (!Client.FolderExists(databaseFolder.Uri, "Calendar", out targetFolder))
                         {
-                            folderr = Client.CreateFolder(CalendarFolder.Uri, "Calendar");
+                            targetFolder = Client.CreateFolder(databaseFolder.Uri, "Calendar");
                         }
                     }
                     Domino.NotesViewEntryCollection Mails = folderInfo.AllEntries;
@@ -2510,48 +2510,48 @@ namespace TelmeFen
                             Domino.NotesDocument nDoc = Mails.GetNthEntry(i).Document;
                             if (ExportToPrimary)
                             {
-                                MapiCalendar CalendarA = NSF.ToCalendar(nDoc);
+                                MapiCalendar calendar = NSF.ToCalendar(nDoc);
                                 // GetItemValue returns an array of values; DisplayString takes the
                                 // first one as text.
-                                string rr = DisplayString(nDoc.GetItemValue("Principal"));
-                                if (rr.Contains("CN="))
+                                string principal = DisplayString(nDoc.GetItemValue("Principal"));
+                                if (principal.Contains("CN="))
                                 {
                                     // Turns a Notes hierarchical name into a slash path.
                                     // "CN=User/OU=Sales/O=Org" becomes "User/Sales/Org". "O=" is
                                     // removed first and does not touch "OU=", because there the O
                                     // is followed by U.
-                                    rr = rr.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                    principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                 }
-                                MapiMessage message1 = new MapiMessage();
+                                MapiMessage appointment = new MapiMessage();
                                 try
                                 {
                                     MemoryStream memoryStream = new MemoryStream();
                                     // The appointment is saved as MSG into memory and read back,
                                     // so that there is a MapiMessage whose sender address can be
                                     // set.
-                                    CalendarA.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                     memoryStream.Position = 0;
-                                    message1 = MapiMessage.FromStream(memoryStream);
-                                    message1.SenderEmailAddress = rr;
+                                    appointment = MapiMessage.FromStream(memoryStream);
+                                    appointment.SenderEmailAddress = principal;
                                 }
                                 catch (Exception er)
                                 {
                                 }
-                                subject = CalendarA.Subject;
+                                subject = calendar.Subject;
                                 if (subject == "" || subject == null) { subject = "(no subject)"; }
                                 if (DateFilter)
                                 {
                                     // For the primary calendar the whole event must lie in the
                                     // range: it starts on or after DateFrom and ends on or before
                                     // DateTo, compared by day.
-                                    if (CalendarA.StartDate.Date >= DateFrom.Date && CalendarA.EndDate.Date <= DateTo.Date)
+                                    if (calendar.StartDate.Date >= DateFrom.Date && calendar.EndDate.Date <= DateTo.Date)
                                     {
-                                        Client.AppendMessage(folderr.Uri, message1.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
+                                        Client.AppendMessage(targetFolder.Uri, appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
                                     }
                                 }
                                 else
                                 {
-                                    Client.AppendMessage(folderr.Uri, message1.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
+                                    Client.AppendMessage(targetFolder.Uri, appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
                                 }
                             }
                             else
@@ -2575,12 +2575,12 @@ namespace TelmeFen
                                 {
                                     if (Msg.Date.Date >= DateFrom.Date && Msg.Date.Date <= DateTo.Date)
                                     {
-                                        Client.AppendMessage(folderr.Uri, Msg);
+                                        Client.AppendMessage(targetFolder.Uri, Msg);
                                     }
                                 }
                                 else
                                 {
-                                    Client.AppendMessage(folderr.Uri, Msg);
+                                    Client.AppendMessage(targetFolder.Uri, Msg);
                                 }
                             }
                             this.Invoke(new MethodInvoker(() =>
@@ -2793,28 +2793,27 @@ namespace TelmeFen
                 {
                     int index = 0;
                     #region Create Folder
-                    string exportBuffer = Node.Title;
                     // These are exact, case-sensitive title matches. "Sent" goes to Sent Items,
                     // "JunkMail" to Junk Email and "Trash" to Deleted Items. They run before the
                     // IsCalendar test, so a calendar view carrying one of these titles is mapped
                     // by its name.
-                    if (exportBuffer == "Inbox")
+                    if (Node.Title == "Inbox")
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.InboxUri);
                     }
-                    else if (exportBuffer == "Drafts")
+                    else if (Node.Title == "Drafts")
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.DraftsUri);
                     }
-                    else if (exportBuffer == "Sent")
+                    else if (Node.Title == "Sent")
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.SentItemsUri);
                     }
-                    else if (exportBuffer == "JunkMail")
+                    else if (Node.Title == "JunkMail")
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.JunkeMailsUri);
                     }
-                    else if (exportBuffer == "Trash")
+                    else if (Node.Title == "Trash")
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.DeletedItemsUri);
                     }
@@ -2826,7 +2825,7 @@ namespace TelmeFen
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.TasksUri);
                     }
-                    else if (exportBuffer.Contains("Contacts"))
+                    else if (Node.Title.Contains("Contacts"))
                     {
                         folder = Client.GetFolderInfo(Client.MailboxInfo.ContactsUri);
                     }
@@ -2890,7 +2889,7 @@ namespace TelmeFen
                                 {
                                     Calendar = NSF.ToCalendar(nDoc);
                                 }
-                                else if (exportBuffer == "Contacts")
+                                else if (Node.Title == "Contacts")
                                 {
                                     message = NSF.ToMapiContact(nDoc);
                                 }
@@ -2926,24 +2925,24 @@ namespace TelmeFen
                                 this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + subject + " ]"; }));
                                 if (folderInfo.IsCalendar)
                                 {
-                                    string rr = DisplayString(nDoc.GetItemValue("Principal"));
-                                    if (rr.Contains("CN="))
+                                    string principal = DisplayString(nDoc.GetItemValue("Principal"));
+                                    if (principal.Contains("CN="))
                                     {
-                                        rr = rr.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                        principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                     }
                                     MemoryStream memoryStream = new MemoryStream();
                                     Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                     memoryStream.Position = 0;
-                                    MapiMessage message1 = MapiMessage.FromStream(memoryStream);
+                                    MapiMessage appointment = MapiMessage.FromStream(memoryStream);
                                     try
                                     {
-                                        message1.SenderEmailAddress = rr;
+                                        appointment.SenderEmailAddress = principal;
                                     }
                                     catch (Exception er)
                                     {
                                     }
                                     subject = Calendar.Subject;
-                                    Msg = message1.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                    Msg = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                     if (subject == "" || subject == null) { subject = "(no subject)"; }
                                     if (DateFilter)
                                     {
@@ -3048,24 +3047,23 @@ namespace TelmeFen
                     {
                         int index = 0;
                         #region Create Folder
-                        string exportBuffer = Node.Title;
-                        if (exportBuffer == "Inbox")
+                        if (Node.Title == "Inbox")
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.InboxUri);
                         }
-                        else if (exportBuffer == "Drafts")
+                        else if (Node.Title == "Drafts")
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.DraftsUri);
                         }
-                        else if (exportBuffer == "Sent")
+                        else if (Node.Title == "Sent")
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.SentItemsUri);
                         }
-                        else if (exportBuffer == "JunkMail")
+                        else if (Node.Title == "JunkMail")
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.JunkeMailsUri);
                         }
-                        else if (exportBuffer == "Trash")
+                        else if (Node.Title == "Trash")
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.DeletedItemsUri);
                         }
@@ -3077,7 +3075,7 @@ namespace TelmeFen
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.TasksUri);
                         }
-                        else if (exportBuffer.Contains("Contacts"))
+                        else if (Node.Title.Contains("Contacts"))
                         {
                             folder = Client.GetFolderInfo(Client.MailboxInfo.ContactsUri);
                         }
@@ -3135,7 +3133,7 @@ namespace TelmeFen
                                     {
                                         message = NSF.ToMapiContact(nDoc);
                                     }
-                                    else if (exportBuffer == "Contacts")
+                                    else if (Node.Title == "Contacts")
                                     {
                                         message = NSF.ToMapiContact(nDoc);
                                     }
@@ -3175,24 +3173,24 @@ namespace TelmeFen
                                     this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + subject + " ]"; }));
                                     if (folderInfo.IsCalendar)
                                     {
-                                        string rr = DisplayString(nDoc.GetItemValue("Principal"));
-                                        if (rr.Contains("CN="))
+                                        string principal = DisplayString(nDoc.GetItemValue("Principal"));
+                                        if (principal.Contains("CN="))
                                         {
-                                            rr = rr.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                            principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                         }
                                         MemoryStream memoryStream = new MemoryStream();
                                         Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                         memoryStream.Position = 0;
-                                        MapiMessage message1 = MapiMessage.FromStream(memoryStream);
+                                        MapiMessage appointment = MapiMessage.FromStream(memoryStream);
                                         try
                                         {
-                                            message1.SenderEmailAddress = rr;
+                                            appointment.SenderEmailAddress = principal;
                                         }
                                         catch (Exception er)
                                         {
                                         }
                                         subject = Calendar.Subject;
-                                        Msg = message1.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                        Msg = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                         try
                                         {
                                             // From is set from the Principal item's text after the
@@ -3518,15 +3516,14 @@ namespace TelmeFen
             // a "(n)" counter. Example: when "a.ics" is taken the result is "a (1).ics"; when "a
             // (1).ics" is passed and taken, the counter goes on to "a (2).ics". ext replaces the
             // extension; when ext is empty, the extension already in file is kept.
-            string buffer = file;
-            if (File.Exists(buffer))
+            if (File.Exists(file))
             {
-                var directory = Path.GetDirectoryName(buffer);
-                var filename = Path.GetFileNameWithoutExtension(buffer);
+                var directory = Path.GetDirectoryName(file);
+                var filename = Path.GetFileNameWithoutExtension(file);
                 string extension = string.Empty;
                 if (ext == string.Empty)
                 {
-                    extension = Path.GetExtension(buffer);
+                    extension = Path.GetExtension(file);
                 }
                 else
                 {
@@ -3536,31 +3533,31 @@ namespace TelmeFen
                 // Matches a counter only at the very end of the name without extension, as the
                 // "(3)" in "Report (3)".
                 System.Text.RegularExpressions.Regex pattern = new System.Text.RegularExpressions.Regex(@"\(([0-9]+)\)$");
-                System.Text.RegularExpressions.Match m = pattern.Match(filename);
+                System.Text.RegularExpressions.Match match = pattern.Match(filename);
                 // A fresh counter gets a space before it. When the name already ends in a counter,
                 // the space left in front of it is reused, so "a (1)" becomes "a " followed by
                 // "(2)".
-                string pr1 = " ";
-                if (m.Success)
+                string separator = " ";
+                if (match.Success)
                 {
-                    pr1 = string.Empty;
-                    string s = m.Groups[1].Captures[0].Value;
+                    separator = string.Empty;
+                    string number = match.Groups[1].Captures[0].Value;
                     // A counter above int.MaxValue makes Parse throw.
-                    i = Int32.Parse(s);
+                    i = Int32.Parse(number);
                     // Replace removes every "(n)" with this number in the name, not only the
                     // trailing one.
-                    filename = filename.Replace("(" + s + ")", "");
+                    filename = filename.Replace("(" + number + ")", "");
                 }
                 do
                 {
                     i++;
                     // Tries increasing numbers until no file has the name. The check and the later
                     // write are separate steps.
-                    buffer = Path.Combine(directory, string.Format("{0}{3}({1}){2}", filename, i, extension, pr1));
+                    file = Path.Combine(directory, string.Format("{0}{3}({1}){2}", filename, i, extension, separator));
                 }
-                while (File.Exists(buffer));
+                while (File.Exists(file));
             }
-            return buffer;
+            return file;
         }
         #endregion
         private void ProgressExport_Click(object sender, EventArgs e)
@@ -3622,7 +3619,6 @@ namespace TelmeFen
             }
             else
             {
-                Type t = o.GetType();
                 return ((object[])o)[0].ToString();
             }
         }
@@ -3636,7 +3632,6 @@ namespace TelmeFen
             }
             else
             {
-                Type t = o.GetType();
                 return ((object[])o)[i].ToString();
             }
         }
