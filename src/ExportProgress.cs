@@ -3541,12 +3541,12 @@ namespace TelmeFen
                 if (match.Success)
                 {
                     separator = string.Empty;
-                    string number = match.Groups[1].Captures[0].Value;
+                    string digits = match.Groups[1].Captures[0].Value;
                     // A counter above int.MaxValue makes Parse throw.
-                    i = Int32.Parse(number);
+                    i = Int32.Parse(digits);
                     // Replace removes every "(n)" with this number in the name, not only the
                     // trailing one.
-                    filename = filename.Replace("(" + number + ")", "");
+                    filename = filename.Replace("(" + digits + ")", "");
                 }
                 do
                 {

@@ -103,12 +103,12 @@ namespace TelmeFen
                     Directory.CreateDirectory(DestinationPath.Text + "/DrabeVo/");
                     // This is computed for every option. With an empty path it becomes
                     // "/DrabeVo/".
-                    string DesPath = DestinationPath.Text + "/DrabeVo/";
+                    string exportPath = DestinationPath.Text + "/DrabeVo/";
                     if (radioButtonPst.Checked == true)
                     {
-                        ExportSelectedMails EMails = new ExportSelectedMails(Messages, comboBoxNaming.Text, DesPath, "pst");
+                        ExportSelectedMails exportDialog = new ExportSelectedMails(Messages, comboBoxNaming.Text, exportPath, "pst");
                         // Any result other than OK from the export dialog is reported as an error.
-                        if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        if (exportDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             this.Close();
                             MessageBox.Show("Messages Saved Successfully To Selected Location Inside The Folder Named 'DrabeVo'.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -128,8 +128,8 @@ namespace TelmeFen
                         {
                             // The signed-in client from the login dialog is handed on together
                             // with the messages.
-                            ExportSelectedMails EMails = new ExportSelectedMails(login.Client, Messages, comboBoxNaming.Text, DesPath, "office365");
-                            if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                            ExportSelectedMails exportDialog = new ExportSelectedMails(login.Client, Messages, comboBoxNaming.Text, exportPath, "office365");
+                            if (exportDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                             {
                                 this.Close();
                                 MessageBox.Show("Messages Exported Successfully To Your Office 365 Account.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -143,8 +143,8 @@ namespace TelmeFen
                     }
                     else if (radioButtonIcs.Checked == true)
                     {
-                        ExportSelectedMails EMails = new ExportSelectedMails(Messages, comboBoxNaming.Text, DesPath, "ics");
-                        if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        ExportSelectedMails exportDialog = new ExportSelectedMails(Messages, comboBoxNaming.Text, exportPath, "ics");
+                        if (exportDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             this.Close();
                             MessageBox.Show("Messages Saved Successfully To Selected Location Inside The Folder Named 'DrabeVo'.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -157,8 +157,8 @@ namespace TelmeFen
                     }
                     else if (radioButtonVcf.Checked == true)
                     {
-                        ExportSelectedMails EMails = new ExportSelectedMails(Messages, comboBoxNaming.Text, DesPath, "vcf");
-                        if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                        ExportSelectedMails exportDialog = new ExportSelectedMails(Messages, comboBoxNaming.Text, exportPath, "vcf");
+                        if (exportDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                         {
                             this.Close();
                             MessageBox.Show("Messages Saved Successfully To Selected Location Inside The Folder Named 'DrabeVo'.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -175,8 +175,8 @@ namespace TelmeFen
                         Office365Login login = new Office365Login();
                         if (login.ShowDialog() == DialogResult.OK)
                         {
-                            ExportSelectedMails EMails = new ExportSelectedMails(login.Client, Messages, comboBoxNaming.Text, DesPath, "office365");
-                            if (EMails.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                            ExportSelectedMails exportDialog = new ExportSelectedMails(login.Client, Messages, comboBoxNaming.Text, exportPath, "office365");
+                            if (exportDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                             {
                                 this.Close();
                                 MessageBox.Show("Messages Exported Successfully To Your Office 365 Account.", "Message", MessageBoxButtons.OK, MessageBoxIcon.Information);

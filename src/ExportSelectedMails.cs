@@ -23,7 +23,7 @@ namespace TelmeFen
         List<MapiMessage> SelectedMessages;
         string DestinationPath;
         string Format;
-        string NammingConvention;
+        string NamingConvention;
         Thread ExportingThread;
         bool Failed;
 
@@ -44,11 +44,11 @@ namespace TelmeFen
         /// Builds no mailbox client or folder, so only the file-based formats can run from this
         /// constructor.
         /// </summary>
-        public ExportSelectedMails(List<MapiMessage> messages, string namming, string path, string format)
+        public ExportSelectedMails(List<MapiMessage> messages, string naming, string path, string format)
         {
             InitializeComponent();
             SelectedMessages = messages;
-            NammingConvention = namming;
+            NamingConvention = naming;
             DestinationPath = path;
             Format = format;
             // The thread starts when the form loads, so the window handle exists before its first
@@ -59,11 +59,11 @@ namespace TelmeFen
             FormClosed += (sender, e) => { if (DialogResult != DialogResult.OK && DialogResult != DialogResult.Abort) ExportingThread.Abort(); };
         }
 
-        public ExportSelectedMails(IEWSClient client, List<MapiMessage> messages, string namming, string path, string format)
+        public ExportSelectedMails(IEWSClient client, List<MapiMessage> messages, string naming, string path, string format)
         {
             InitializeComponent();
             SelectedMessages = messages;
-            NammingConvention = namming;
+            NamingConvention = naming;
             DestinationPath = path;
             Format = format;
             Client = client;
@@ -179,7 +179,7 @@ namespace TelmeFen
                     {
                         sender = sender.Replace(i, '-');
                     }
-                    switch (NammingConvention)
+                    switch (NamingConvention)
                     {
                         case "Subject":
                             SaveAs(message, DestinationPath + "/" + subject, Format);
@@ -236,11 +236,11 @@ namespace TelmeFen
 
                 // Every message goes into one subfolder named "Inbox", whatever folder it came
                 // from.
-                FolderInfo announcements = pstFile.RootFolder.AddSubFolder("Inbox");
+                FolderInfo inbox = pstFile.RootFolder.AddSubFolder("Inbox");
 
                 foreach (MapiMessage message in SelectedMessages)
                 {
-                    announcements.AddMessage(message);
+                    inbox.AddMessage(message);
                     this.Invoke((MethodInvoker)delegate
                     {
                         labelDate.Text = message.DeliveryTime.ToLongDateString();
@@ -302,7 +302,7 @@ namespace TelmeFen
                 }
                 else
                     extension = ext;
-                int ix = 0;
+                int number = 0;
                 Regex regex = new Regex(@"\(([0-9]+)\)$");
                 var match = regex.Match(name);
                 // A leading space is added only when the name has no number yet, since a stripped
@@ -311,14 +311,14 @@ namespace TelmeFen
                 if (match.Success)
                 {
                     prefix = string.Empty;
-                    var ixs = match.Groups[1].Captures[0].Value;
-                    ix = int.Parse(ixs);
-                    name = name.Replace("(" + ixs + ")", "");
+                    var digits = match.Groups[1].Captures[0].Value;
+                    number = int.Parse(digits);
+                    name = name.Replace("(" + digits + ")", "");
                 }
                 do
                 {
-                    ix++;
-                    file = Path.Combine(path, string.Format("{0}{3}({1}){2}", name, ix, extension, prefix));
+                    number++;
+                    file = Path.Combine(path, string.Format("{0}{3}({1}){2}", name, number, extension, prefix));
                 } while (File.Exists(file));
             }
             return file;
