@@ -43,7 +43,7 @@ namespace TelmeFen
         /// <summary>
         /// The same Notes session serves the tree building and the item conversions.
         /// </summary>
-        public StartIMPExport(IEWSClient client, List<IMPAccount> accounts, bool demo, bool primary, bool excludeall,string archivename,bool datefilter, DateTime from, DateTime to,bool logs,bool calendarp, bool calonly)
+        public StartIMPExport(IEWSClient client, List<IMPAccount> accounts, bool demo, bool primary, bool excludeall,string archivename,bool datefilter, DateTime from, DateTime to,bool logs,bool calendarToPrimary, bool calendarOnly)
         {
             InitializeComponent();
             session = new Domino.NotesSession();
@@ -52,8 +52,8 @@ namespace TelmeFen
             Accounts = accounts;
             Demo = demo;
             ExportToPrimary = primary;
-            CalendarToPrimary = calendarp;
-            CalendarOnly = calonly;
+            CalendarToPrimary = calendarToPrimary;
+            CalendarOnly = calendarOnly;
             DateFilter = datefilter;
             ExcludeAll = excludeall;
             CreateLogs = logs;
@@ -172,10 +172,10 @@ namespace TelmeFen
                 {
                     NSFTree.Nodes.Add(ParentNode);
                 }));
-                object[] o = db.Views as object[];
-                foreach (object obj in o)
+                object[] views = db.Views as object[];
+                foreach (object obj in views)
                 {
-                    Domino.NotesView v = obj as Domino.NotesView;
+                    Domino.NotesView view = obj as Domino.NotesView;
                     NSFTreeNode Node = new NSFTreeNode();
                     Node.ImageIndex = 2;
                     Node.SelectedImageIndex = 1;
@@ -184,22 +184,22 @@ namespace TelmeFen
                         // Views with these names are never shown or exported. A view whose name
                         // cannot be read throws and is dropped by the empty catch below, so one
                         // bad view does not stop the tree from being built.
-                        if (v.Name != "Birthdays & Anniversaries" && v.Name != "Contacts E-Mail" && v.Name != "Adva_nced" && v.Name != @"Adva_nced\International MIME Settings" && v.Name != @"Adva_nced\Accounts" && v.Name != @"Adva_nced\Locations" && v.Name != @"Adva_nced\Certificates" && v.Name != @"Adva_nced\Connections" && v.Name != "By Category" && v.Name != "Groups")
+                        if (view.Name != "Birthdays & Anniversaries" && view.Name != "Contacts E-Mail" && view.Name != "Adva_nced" && view.Name != @"Adva_nced\International MIME Settings" && view.Name != @"Adva_nced\Accounts" && view.Name != @"Adva_nced\Locations" && view.Name != @"Adva_nced\Certificates" && view.Name != @"Adva_nced\Connections" && view.Name != "By Category" && view.Name != "Groups")
                         {
                             // Names without "(" are user folders. The listed parenthesised names
                             // are default folders. Any other parenthesised view goes to
                             // SystemFolders, where only names containing "To do's" are used.
-                            if (v.Name.IndexOf("(") == -1)
+                            if (view.Name.IndexOf("(") == -1)
                             {
-                                UserFolders.Add(v);
+                                UserFolders.Add(view);
                             }
-                            else if (v.Name == @"($Drafts)" || v.Name == @"($Contacts)" || v.Name == @"($Calendar)" || v.Name == @"($JunkMail)" || v.Name == @"($Inbox)" || v.Name == @"($Trash)" || v.Name == @"($Follow-Up)" || v.Name == @"($All)" || v.Name == @"($Journal)" || v.Name == @"($Sent)" || v.Name == @"($Alarms)" || v.Name == @"($Meetings By Category)")
+                            else if (view.Name == @"($Drafts)" || view.Name == @"($Contacts)" || view.Name == @"($Calendar)" || view.Name == @"($JunkMail)" || view.Name == @"($Inbox)" || view.Name == @"($Trash)" || view.Name == @"($Follow-Up)" || view.Name == @"($All)" || view.Name == @"($Journal)" || view.Name == @"($Sent)" || view.Name == @"($Alarms)" || view.Name == @"($Meetings By Category)")
                             {
-                                DefaultFolders.Add(v);
+                                DefaultFolders.Add(view);
                             }
                             else
                             {
-                                SystemFolders.Add(v);
+                                SystemFolders.Add(view);
                             }
                         }
                     }
@@ -251,12 +251,12 @@ namespace TelmeFen
                 user.ImageIndex = 2;
                 user.SelectedImageIndex = 1;
                 user.Title = "Folders";
-                string count = "";
+                string countSuffix = "";
                 UserFolders.Sort(new MailsDaddy.NotesViewComparer());
                 foreach (Domino.NotesView f in UserFolders)
                 {
                     NSFTreeNode Node = new NSFTreeNode();
-                    count = " (" + f.EntryCount + ")";
+                    countSuffix = " (" + f.EntryCount + ")";
                     Node.ImageIndex = 2;
                     Node.SelectedImageIndex = 1;
                     Node.Title = f.Name.Replace("(", "").Replace(")", "").Replace("$", "").Replace("/", "-");
@@ -283,44 +283,44 @@ namespace TelmeFen
                     {
                         Node.ToolTipText = "Message";
                     }
-                    string[] s = Node.Name.Split('\\');
-                    if (s.Length > 1)
+                    string[] folders = Node.Name.Split('\\');
+                    if (folders.Length > 1)
                     {
                         // Only the first path segment gets a grouping node created on demand.
                         // Deeper levels rely on views already present in the tree.
-                        NSFTreeNode folderNode = Find(user.Nodes, s[0]);
+                        NSFTreeNode folderNode = Find(user.Nodes, folders[0]);
                         if (folderNode == null)
                         {
                             folderNode = new NSFTreeNode();
-                            folderNode.Text = s[0];
+                            folderNode.Text = folders[0];
                             folderNode.ImageIndex = 2;
                             folderNode.SelectedImageIndex = 1;
-                            folderNode.Title = s[0];
+                            folderNode.Title = folders[0];
                             user.Nodes.Add(folderNode);
                         }
                     }
-                    if (s.Length > 1)
+                    if (folders.Length > 1)
                     {
                         NSFTreeNode parent = user;
-                        NSFTreeNode Pnode = new NSFTreeNode();
+                        NSFTreeNode node = new NSFTreeNode();
 
                         // Walks down one level for each path segment except the last. If a segment
                         // is not found, parent stays at the deepest match and the node attaches
                         // there. Levels below the first are found only if their own view was added
                         // earlier, so the order produced by the sort above decides where deeper
                         // views land.
-                        for (int i = 0; i < s.Length - 1; i++)
+                        for (int i = 0; i < folders.Length - 1; i++)
                         {
-                            Pnode = Find(parent.Nodes, s[i]);
-                            if (Pnode != null)
+                            node = Find(parent.Nodes, folders[i]);
+                            if (node != null)
                             {
-                                parent = Pnode;
+                                parent = node;
                             }
                         }
                         // Only the last segment is displayed. Name keeps the full backslash path
                         // so GetView can still find the view.
-                        Node.Text = s[s.Length - 1] + count;
-                        Node.Title = s[s.Length - 1].Replace("/", "-");
+                        Node.Text = folders[folders.Length - 1] + countSuffix;
+                        Node.Title = folders[folders.Length - 1].Replace("/", "-");
                         parent.Nodes.Add(Node);
                     }
                     else
@@ -388,11 +388,11 @@ namespace TelmeFen
         /// </summary>
         private void Export()
         {
-            int i = 0;
+            int count = 0;
             foreach (IMPAccount account in Accounts)
             {
                 // An account with an empty file or user name shows a message and is skipped. It is
-                // not counted in i.
+                // not counted.
                 if (account.File == null || account.File == "")
                 {
                     MessageBox.Show("Please enter a valid Office 365 email address", "Error", MessageBoxButtons.OK, MessageBoxIcon.Stop);
@@ -519,7 +519,7 @@ namespace TelmeFen
                                 }
                                 // Item-level errors are caught inside the export methods, so i
                                 // counts accounts whose export reached this point, not items.
-                                i++;
+                                count++;
                             }
                             catch (Exception exp)
                             {
@@ -573,7 +573,7 @@ namespace TelmeFen
                 }
                 // Count is updated after every account, including skipped ones, so it reflects
                 // progress so far.
-                Count = i;
+                Count = count;
                 if (CreateLogs)
                 {
                     using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
@@ -584,7 +584,7 @@ namespace TelmeFen
             }
             // OK when at least one account completed. Otherwise None, with Error holding the last
             // recorded failure.
-            if (i > 0)
+            if (count > 0)
             {
                 DialogResult = DialogResult.OK;
             }
@@ -610,14 +610,14 @@ namespace TelmeFen
         /// </summary>
         private void ExportContactsOffice(ExchangeMailboxInfo Mailbox, NSFTreeNode Node)
         {
-            int m = 0;
+            int count = 0;
             string folderName = Node.Title;
             // "Folders", "To do's" and nodes without a Tag are grouping nodes. Only their children
             // are exported.
             if (!folderName.Equals("Folders") && !folderName.Equals("To do's") && Node.Tag != null)
             {
-                Domino.NotesDatabase NotesDB = session.GetDatabase("", Node.Tag.ToString(), false);
-                Domino.NotesView folderInfo = NotesDB.GetView(Node.Name);
+                Domino.NotesDatabase database = session.GetDatabase("", Node.Tag.ToString(), false);
+                Domino.NotesView folderInfo = database.GetView(Node.Name);
 
                 this.Invoke((MethodInvoker)(() =>
                 {
@@ -634,7 +634,7 @@ namespace TelmeFen
                 if (folderInfo.EntryCount > 0)
                 {
                     Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
-                    MapiContact c = new MapiContact();
+                    MapiContact contact = new MapiContact();
                     // Entry positions in a Notes collection start at 1, so the loop runs from 1
                     // through Count inclusive.
                     for (int i = 1; i <= Collection.Count; i++)
@@ -645,14 +645,14 @@ namespace TelmeFen
                             {
                                 // For contacts the trial limit counts only contacts that were
                                 // created and moved without an exception.
-                                if (m >= 20)
+                                if (count >= 20)
                                 {
                                     break;
                                 }
                             }
-                            MapiMessage m_MapiMessageNSF = NSF.ToMapiContact(Collection.GetNthEntry(i).Document);
-                            c = (MapiContact)m_MapiMessageNSF.ToMapiMessageItem();
-                            string id = Client.CreateContact(c);
+                            MapiMessage message = NSF.ToMapiContact(Collection.GetNthEntry(i).Document);
+                            contact = (MapiContact)message.ToMapiMessageItem();
+                            string id = Client.CreateContact(contact);
                             // The contact is created first and then moved, by its returned id,
                             // into the target mailbox's contacts folder.
                             Client.MoveItem(id, Mailbox.ContactsUri);
@@ -663,7 +663,7 @@ namespace TelmeFen
                                     ProgressExport.Value++;
                                 }
                             }));
-                            m++;
+                            count++;
                             CurrentExportCount++;
                         }
                         catch (Exception exp)
@@ -672,12 +672,12 @@ namespace TelmeFen
                             {
                                 using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
                                 {
-                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : Calendar, Message Subject: " + c.NameInfo.DisplayName + ", Message Index : " + m + ", Error : " + exp.Message);
+                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : Calendar, Message Subject: " + contact.NameInfo.DisplayName + ", Message Index : " + count + ", Error : " + exp.Message);
                                 }
                             }
                         }
                     }
-                    m = 0;
+                    count = 0;
                 }
             }
             else
@@ -739,7 +739,7 @@ namespace TelmeFen
                             labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                         }));
                         Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
-                        MailMessage m = new MailMessage();
+                        MailMessage mail = new MailMessage();
                         for (int i = 1; i <= Collection.Count; i++)
                         {
                             try
@@ -755,37 +755,37 @@ namespace TelmeFen
                                     }
                                 }
                                 Domino.NotesDocument doc = Collection.GetNthEntry(i).Document;
-                                MapiMessage m_MapiMessageNSF = new MapiMessage();
+                                MapiMessage message = new MapiMessage();
                                 // When calendar items go to the primary calendar, this chain falls
                                 // through to a different conversion. Its result is replaced in the
                                 // calendar branch below.
                                 if (Node.Tag.ToString().Contains("names"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiContact(doc);
+                                    message = NSF.ToMapiContact(doc);
                                 }
                                 else if (folderInfo.IsCalendar && !CalendarToPrimary)
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiCalendar(doc);
+                                    message = NSF.ToMapiCalendar(doc);
                                 }
                                 else if (Node.Tag.ToString().Contains("notebook"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiNote(doc);
+                                    message = NSF.ToMapiNote(doc);
                                 }
                                 else if (Node.Name.Contains("To do's"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiTask(doc);
+                                    message = NSF.ToMapiTask(doc);
                                 }
                                 else if (Node.Name.Contains("Contacts"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiContact(doc);
-                                    m_MapiMessageNSF.SetMessageFlags(MapiMessageFlags.MSGFLAG_UNMODIFIED);
+                                    message = NSF.ToMapiContact(doc);
+                                    message.SetMessageFlags(MapiMessageFlags.MSGFLAG_UNMODIFIED);
                                 }
                                 else
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiMessage(doc);
+                                    message = NSF.ToMapiMessage(doc);
                                 }
-                                m = m_MapiMessageNSF.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
-                                string subject = m_MapiMessageNSF.Subject;
+                                mail = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                string subject = message.Subject;
                                 if (subject == "" || subject == null)
                                 {
                                     subject = "(no subject)";
@@ -802,34 +802,34 @@ namespace TelmeFen
                                 }));
                                 if (folderInfo.IsCalendar && CalendarToPrimary)
                                 {
-                                    MapiCalendar CalendarNSF = NSF.ToCalendar(doc);
+                                    MapiCalendar calendar = NSF.ToCalendar(doc);
                                     // The organizer is taken from the "Principal" item. A
                                     // hierarchical name loses its labels, e.g.
                                     // "CN=User/OU=Sales/O=Org" becomes "User/Sales/Org". "O=" is
                                     // removed before "/OU=", which works because "OU=" does not
                                     // contain "O=".
-                                    string i_AppointmentOrganizer = NSF.DisplayString(doc.GetItemValue("Principal"));
-                                    if (i_AppointmentOrganizer.Contains("CN="))
+                                    string sender = NSF.DisplayString(doc.GetItemValue("Principal"));
+                                    if (sender.Contains("CN="))
                                     {
-                                        i_AppointmentOrganizer = i_AppointmentOrganizer.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                        sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                     }
                                     // The appointment is saved as MSG into memory and reloaded as
                                     // a MapiMessage, so that a sender can be set and it can be
                                     // turned into a MailMessage for AppendMessage.
-                                    MemoryStream CalConvert = new MemoryStream();
-                                    CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
-                                    CalConvert.Position = 0;
-                                    MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
+                                    MemoryStream stream = new MemoryStream();
+                                    calendar.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    stream.Position = 0;
+                                    MapiMessage appointment = MapiMessage.FromStream(stream);
                                     // If the organizer string cannot be set as the sender, the
                                     // error is ignored and the item keeps its converted sender.
                                     try
                                     {
-                                        CalMsg.SenderEmailAddress = i_AppointmentOrganizer;
+                                        appointment.SenderEmailAddress = sender;
                                     }
                                     catch (Exception Exp) { }
-                                    m = CalMsg.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                    mail = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                     // Subject
-                                    subject = CalendarNSF.Subject;
+                                    subject = calendar.Subject;
                                     if (subject == "" || subject == null)
                                     {
                                         subject = "(no subject)";
@@ -840,14 +840,14 @@ namespace TelmeFen
                                         // date parts only, so an appointment ending on DateTo at
                                         // 23:59 still passes. Calendar items are judged by
                                         // EndDate, not by their start.
-                                        if (CalendarNSF.EndDate.Date >= DateFrom.Date && CalendarNSF.EndDate.Date <= DateTo.Date)
+                                        if (calendar.EndDate.Date >= DateFrom.Date && calendar.EndDate.Date <= DateTo.Date)
                                         {
-                                            Client.AppendMessage(Mailbox.CalendarUri, m);
+                                            Client.AppendMessage(Mailbox.CalendarUri, mail);
                                         }
                                     }
                                     else
                                     {
-                                        Client.AppendMessage(Mailbox.CalendarUri, m);
+                                        Client.AppendMessage(Mailbox.CalendarUri, mail);
                                     }
                                 }
                                 else
@@ -856,14 +856,14 @@ namespace TelmeFen
                                     {
                                         // Non-calendar items are judged by the converted message's
                                         // Date, using the same inclusive, date-only range.
-                                        if (m.Date.Date >= DateFrom.Date && m.Date.Date <= DateTo.Date)
+                                        if (mail.Date.Date >= DateFrom.Date && mail.Date.Date <= DateTo.Date)
                                         {
-                                            Client.AppendMessage(folder.Uri, m);
+                                            Client.AppendMessage(folder.Uri, mail);
                                         }
                                     }
                                     else
                                     {
-                                        Client.AppendMessage(folder.Uri, m);
+                                        Client.AppendMessage(folder.Uri, mail);
                                     }
                                 }
                                 counter++;
@@ -884,7 +884,7 @@ namespace TelmeFen
                                 {
                                     using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
                                     {
-                                        logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Subject: " + m.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
+                                        logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Subject: " + mail.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
                                     }
                                 }
                             }
@@ -1007,7 +1007,7 @@ namespace TelmeFen
                             labelProgress.Text = "[ Exporting Items Inside : " + folderName + " ]";
                         }));
                         Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
-                        MailMessage m = new MailMessage();
+                        MailMessage mail = new MailMessage();
                         for (int i = 1; i <= Collection.Count; i++)
                         {
                             try
@@ -1026,24 +1026,24 @@ namespace TelmeFen
                                     }
                                 }
                                 Domino.NotesDocument doc = Collection.GetNthEntry(i).Document;
-                                MapiMessage m_MapiMessageNSF = new MapiMessage();
+                                MapiMessage message = new MapiMessage();
                                 ExchangeTask task = new ExchangeTask();
-                                MapiCalendar CalendarNSF = null;
+                                MapiCalendar calendar = null;
                                 // The order of these tests matters. A file path containing "names"
                                 // wins over every other test, so every view of such a file
                                 // converts as contacts. Calendar views are checked next, ahead of
                                 // notebook files.
                                 if (Node.Tag.ToString().Contains("names"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiContact(doc);
+                                    message = NSF.ToMapiContact(doc);
                                 }
                                 else if (folderInfo.IsCalendar)
                                 {
-                                    CalendarNSF = NSF.ToCalendar(doc);
+                                    calendar = NSF.ToCalendar(doc);
                                 }
                                 else if (Node.Tag.ToString().Contains("notebook"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiNote(doc);
+                                    message = NSF.ToMapiNote(doc);
                                 }
                                 else if (Node.Name.Contains("To do's"))
                                 {
@@ -1051,25 +1051,25 @@ namespace TelmeFen
                                 }
                                 else if (Node.Name.Contains("Contacts"))
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiContact(doc);
+                                    message = NSF.ToMapiContact(doc);
                                 }
                                 else
                                 {
-                                    m_MapiMessageNSF = NSF.ToMapiMessage(doc);
+                                    message = NSF.ToMapiMessage(doc);
                                 }
-                                // For calendar and task views m_MapiMessageNSF is still the empty
-                                // message created above. For calendars, m is rebuilt from the
+                                // For calendar and task views message is still the empty
+                                // message created above. For calendars, mail is rebuilt from the
                                 // appointment further down, and the label subject comes from
-                                // CalendarNSF.
-                                m = m_MapiMessageNSF.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                // calendar.
+                                mail = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                 string subject = "";
                                 if (folderInfo.IsCalendar == true)
                                 {
-                                    subject = CalendarNSF.Subject;
+                                    subject = calendar.Subject;
                                 }
                                 else
                                 {
-                                    subject = m.Subject;
+                                    subject = mail.Subject;
                                 }
                                 if (subject == "" || subject == null)
                                 {
@@ -1085,38 +1085,38 @@ namespace TelmeFen
                                 }));
                                 if (folderInfo.IsCalendar == true)
                                 {
-                                    string i_AppointmentOrganizer = NSF.DisplayString(doc.GetItemValue("Principal"));
-                                    if (i_AppointmentOrganizer.Contains("CN="))
+                                    string sender = NSF.DisplayString(doc.GetItemValue("Principal"));
+                                    if (sender.Contains("CN="))
                                     {
-                                        i_AppointmentOrganizer = i_AppointmentOrganizer.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                        sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                     }
-                                    MemoryStream CalConvert = new MemoryStream();
-                                    CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
-                                    CalConvert.Position = 0;
-                                    MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
+                                    MemoryStream stream = new MemoryStream();
+                                    calendar.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                                    stream.Position = 0;
+                                    MapiMessage appointment = MapiMessage.FromStream(stream);
                                     try
                                     {
-                                        CalMsg.SenderEmailAddress = i_AppointmentOrganizer;
+                                        appointment.SenderEmailAddress = sender;
                                     }
                                     catch (Exception Exp) { }
 
                                     // Subject
-                                    subject = CalendarNSF.Subject;
-                                    m = CalMsg.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                    subject = calendar.Subject;
+                                    mail = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                     if (subject == "" || subject == null)
                                     {
                                         subject = "(no subject)";
                                     }
                                     if (DateFilter == true)
                                     {
-                                        if (CalendarNSF.EndDate.Date >= DateFrom.Date && CalendarNSF.EndDate.Date <= DateTo.Date)
+                                        if (calendar.EndDate.Date >= DateFrom.Date && calendar.EndDate.Date <= DateTo.Date)
                                         {
-                                            Client.AppendMessage(Mailbox.CalendarUri, m);
+                                            Client.AppendMessage(Mailbox.CalendarUri, mail);
                                         }
                                     }
                                     else
                                     {
-                                        Client.AppendMessage(Mailbox.CalendarUri, m);
+                                        Client.AppendMessage(Mailbox.CalendarUri, mail);
                                     }
                                 }
                                 else if (Node.Parent.Text.Contains("To do's"))
@@ -1129,14 +1129,14 @@ namespace TelmeFen
                                 {
                                     if (DateFilter == true)
                                     {
-                                        if (m.Date.Date >= DateFrom.Date && m.Date.Date <= DateTo.Date)
+                                        if (mail.Date.Date >= DateFrom.Date && mail.Date.Date <= DateTo.Date)
                                         {
-                                            Client.AppendMessage(folder.Uri, m);
+                                            Client.AppendMessage(folder.Uri, mail);
                                         }
                                     }
                                     else
                                     {
-                                        Client.AppendMessage(folder.Uri, m);
+                                        Client.AppendMessage(folder.Uri, mail);
                                     }
                                 }
                                 counter++;
@@ -1154,7 +1154,7 @@ namespace TelmeFen
                                 {
                                     using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
                                     {
-                                        logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Subject: " + m.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
+                                        logWriter.WriteLine(DateTime.Now + ":: File Path : " + Node.Tag.ToString() + ", Folder : " + folderName + ", Message Subject: " + mail.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
                                     }
                                 }
                             }
@@ -1221,7 +1221,7 @@ namespace TelmeFen
                         labelProgress.Text = "[ Exporting Items Inside : Calendar ]";
                     }));
                     Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
-                    MapiMessage m = new MapiMessage();
+                    MapiMessage message = new MapiMessage();
                     for (int i = 1; i <= Collection.Count; i++)
                     {
                         try
@@ -1237,23 +1237,23 @@ namespace TelmeFen
                                 }
                             }
                             Domino.NotesDocument doc = Collection.GetNthEntry(i).Document;
-                            MapiCalendar CalendarNSF = NSF.ToCalendar(doc);
-                            string i_AppointmentOrganizer = NSF.DisplayString(doc.GetItemValue("Principal"));
-                            if (i_AppointmentOrganizer.Contains("CN="))
+                            MapiCalendar calendar = NSF.ToCalendar(doc);
+                            string sender = NSF.DisplayString(doc.GetItemValue("Principal"));
+                            if (sender.Contains("CN="))
                             {
-                                i_AppointmentOrganizer = i_AppointmentOrganizer.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                             }
-                            MemoryStream CalConvert = new MemoryStream();
-                            CalendarNSF.Save(CalConvert, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
-                            CalConvert.Position = 0;
-                            MapiMessage CalMsg = MapiMessage.FromStream(CalConvert);
+                            MemoryStream stream = new MemoryStream();
+                            calendar.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
+                            stream.Position = 0;
+                            MapiMessage appointment = MapiMessage.FromStream(stream);
                             try
                             {
-                                CalMsg.SenderEmailAddress = i_AppointmentOrganizer;
+                                appointment.SenderEmailAddress = sender;
                             }
                             catch (Exception Exp) { }
                             string subject = "";
-                            subject = CalendarNSF.Subject;
+                            subject = calendar.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
@@ -1264,14 +1264,14 @@ namespace TelmeFen
                             }));
                             if (DateFilter == true)
                             {
-                                if (CalendarNSF.EndDate.Date >= DateFrom.Date && CalendarNSF.EndDate.Date <= DateTo.Date)
+                                if (calendar.EndDate.Date >= DateFrom.Date && calendar.EndDate.Date <= DateTo.Date)
                                 {
-                                    Client.AppendMessage(Mailbox.CalendarUri, CalMsg.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
+                                    Client.AppendMessage(Mailbox.CalendarUri, appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
                                 }
                             }
                             else
                             {
-                                Client.AppendMessage(Mailbox.CalendarUri, CalMsg.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
+                                Client.AppendMessage(Mailbox.CalendarUri, appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true }));
                             }
                             counter++;
                             this.Invoke((MethodInvoker)(() =>
@@ -1288,7 +1288,7 @@ namespace TelmeFen
                             {
                                 using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
                                 {
-                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + filepath + ", Folder : Calendar, Message Subject: " + m.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
+                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + filepath + ", Folder : Calendar, Message Subject: " + message.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
                                 }
                             }
                         }
@@ -1330,7 +1330,7 @@ namespace TelmeFen
                         labelProgress.Text = "[ Exporting Items Inside : Calendar ]";
                     }));
                     Domino.NotesViewEntryCollection Collection = folderInfo.AllEntries;
-                    MailMessage m = new MailMessage();
+                    MailMessage mail = new MailMessage();
                     for (int i = 1; i <= Collection.Count; i++)
                     {
                         try
@@ -1345,9 +1345,9 @@ namespace TelmeFen
                                 }
                             }
                             Domino.NotesDocument doc = Collection.GetNthEntry(i).Document;
-                            MapiMessage m_MapiMessageNSF = NSF.ToMapiCalendar(doc);
+                            MapiMessage message = NSF.ToMapiCalendar(doc);
                             string subject = "";
-                            subject = m_MapiMessageNSF.Subject;
+                            subject = message.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
@@ -1356,8 +1356,8 @@ namespace TelmeFen
                             {
                                 labelProgress.Text = "[ Exporting :  Calendar / " + subject + " ]";
                             }));
-                            m = m_MapiMessageNSF.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
-                            Client.AppendMessage(folder.Uri, m);
+                            mail = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                            Client.AppendMessage(folder.Uri, mail);
                             counter++;
                             this.Invoke((MethodInvoker)(() =>
                             {
@@ -1373,7 +1373,7 @@ namespace TelmeFen
                             {
                                 using (StreamWriter logWriter = new StreamWriter(LogFilePath, true))
                                 {
-                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + filepath + ", Folder : Calendar, Message Subject: " + m.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
+                                    logWriter.WriteLine(DateTime.Now + ":: File Path : " + filepath + ", Folder : Calendar, Message Subject: " + mail.Subject + ", Message Index : " + counter + ", Error : " + exp.Message);
                                 }
                             }
                         }
