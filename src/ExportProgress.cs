@@ -2513,14 +2513,14 @@ namespace TelmeFen
                                 MapiCalendar calendar = NSF.ToCalendar(nDoc);
                                 // GetItemValue returns an array of values; DisplayString takes the
                                 // first one as text.
-                                string principal = DisplayString(nDoc.GetItemValue("Principal"));
-                                if (principal.Contains("CN="))
+                                string sender = DisplayString(nDoc.GetItemValue("Principal"));
+                                if (sender.Contains("CN="))
                                 {
                                     // Turns a Notes hierarchical name into a slash path.
                                     // "CN=User/OU=Sales/O=Org" becomes "User/Sales/Org". "O=" is
                                     // removed first and does not touch "OU=", because there the O
                                     // is followed by U.
-                                    principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                    sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                 }
                                 MapiMessage appointment = new MapiMessage();
                                 try
@@ -2532,7 +2532,7 @@ namespace TelmeFen
                                     calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                     memoryStream.Position = 0;
                                     appointment = MapiMessage.FromStream(memoryStream);
-                                    appointment.SenderEmailAddress = principal;
+                                    appointment.SenderEmailAddress = sender;
                                 }
                                 catch (Exception er)
                                 {
@@ -2925,10 +2925,10 @@ namespace TelmeFen
                                 this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + subject + " ]"; }));
                                 if (folderInfo.IsCalendar)
                                 {
-                                    string principal = DisplayString(nDoc.GetItemValue("Principal"));
-                                    if (principal.Contains("CN="))
+                                    string sender = DisplayString(nDoc.GetItemValue("Principal"));
+                                    if (sender.Contains("CN="))
                                     {
-                                        principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                        sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                     }
                                     MemoryStream memoryStream = new MemoryStream();
                                     Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
@@ -2936,7 +2936,7 @@ namespace TelmeFen
                                     MapiMessage appointment = MapiMessage.FromStream(memoryStream);
                                     try
                                     {
-                                        appointment.SenderEmailAddress = principal;
+                                        appointment.SenderEmailAddress = sender;
                                     }
                                     catch (Exception er)
                                     {
@@ -3173,10 +3173,10 @@ namespace TelmeFen
                                     this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + subject + " ]"; }));
                                     if (folderInfo.IsCalendar)
                                     {
-                                        string principal = DisplayString(nDoc.GetItemValue("Principal"));
-                                        if (principal.Contains("CN="))
+                                        string sender = DisplayString(nDoc.GetItemValue("Principal"));
+                                        if (sender.Contains("CN="))
                                         {
-                                            principal = principal.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                            sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                         }
                                         MemoryStream memoryStream = new MemoryStream();
                                         Calendar.Save(memoryStream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
@@ -3184,7 +3184,7 @@ namespace TelmeFen
                                         MapiMessage appointment = MapiMessage.FromStream(memoryStream);
                                         try
                                         {
-                                            appointment.SenderEmailAddress = principal;
+                                            appointment.SenderEmailAddress = sender;
                                         }
                                         catch (Exception er)
                                         {

@@ -68,7 +68,7 @@ namespace TelmeFen
         private System.Windows.Forms.ProgressBar ProgressExport;
         private System.Windows.Forms.Button btnPause;
 
-        public StartBulkExport(List<Account> accounts, bool demo, bool primary, bool excludeall, string archivename, bool datefilter, DateTime from, DateTime to, bool logs, bool calendarp, bool calonly)
+        public StartBulkExport(List<Account> accounts, bool demo, bool primary, bool excludeall, string archivename, bool datefilter, DateTime from, DateTime to, bool logs, bool calendarToPrimary, bool calendarOnly)
         {
             InitializeComponent();
             session = new NotesSessionClass();
@@ -78,8 +78,8 @@ namespace TelmeFen
             Accounts = accounts;
             Demo = demo;
             ExportToPrimary = primary;
-            CalendarToPrimary = calendarp;
-            CalendarOnly = calonly;
+            CalendarToPrimary = calendarToPrimary;
+            CalendarOnly = calendarOnly;
             DateFilter = datefilter;
             ExcludeAll = excludeall;
             CreateLogs = logs;
@@ -185,8 +185,7 @@ namespace TelmeFen
             SystemFolders.Clear();
             UserFolders.Clear();
             NSFTree.Nodes.Clear();
-            NotesDatabase database;
-            database = session.GetDatabase("", NSFFilePath, false);
+            NotesDatabase database = session.GetDatabase("", NSFFilePath, false);
             
             if (database != null)
             {
@@ -285,14 +284,14 @@ namespace TelmeFen
                 user.ImageIndex = 2;
                 user.SelectedImageIndex = 1;
                 user.Title = "Folders";
-                string psdigit = "";
+                string countSuffix = "";
                 // Nodes are added in this sorted order. Find only sees nodes already added, so the
                 // order decides which parent a nested view can attach to.
                 UserFolders.Sort(new NotesViewComparer());
                 foreach (var item in UserFolders)
                 {
                     NSFTreeNode Node = new NSFTreeNode();
-                    psdigit = " (" + item.EntryCount + ")";
+                    countSuffix = " (" + item.EntryCount + ")";
                     Node.ImageIndex = 2;
                     Node.SelectedImageIndex = 1;
                     Node.Title = item.Name.Replace("(", "").Replace(")", "").Replace("$", "").Replace("/", "-");
@@ -329,32 +328,32 @@ namespace TelmeFen
                         // Only the first path segment is created when missing. Deeper intermediate
                         // levels are not created here, so they must already exist from an earlier
                         // view in the sorted list.
-                        NSFTreeNode pfNode = Find(user.Nodes, folders[0]);
-                        if (pfNode == null)
+                        NSFTreeNode folderNode = Find(user.Nodes, folders[0]);
+                        if (folderNode == null)
                         {
-                            pfNode = new NSFTreeNode();
-                            pfNode.Text = folders[0];
-                            pfNode.ImageIndex = 2;
-                            pfNode.SelectedImageIndex = 1;
-                            pfNode.Title = folders[0];
-                            user.Nodes.Add(pfNode);
+                            folderNode = new NSFTreeNode();
+                            folderNode.Text = folders[0];
+                            folderNode.ImageIndex = 2;
+                            folderNode.SelectedImageIndex = 1;
+                            folderNode.Title = folders[0];
+                            user.Nodes.Add(folderNode);
                         }
                     }
                     if (folders.Length > 1)
                     {
-                        NSFTreeNode trnode = user;
+                        NSFTreeNode parent = user;
                         NSFTreeNode node = new NSFTreeNode();
                         for (int i = 0; i < folders.Length - 1; i++)
                         {
-                            node = Find(trnode.Nodes, folders[i]);
+                            node = Find(parent.Nodes, folders[i]);
                             if (node != null)
                             {
-                                trnode = node;
+                                parent = node;
                             }
                         }
-                        Node.Text = folders[folders.Length - 1] + psdigit;
+                        Node.Text = folders[folders.Length - 1] + countSuffix;
                         Node.Title = folders[folders.Length - 1].Replace("/", "-");
-                        trnode.Nodes.Add(Node);
+                        parent.Nodes.Add(Node);
                     }
                     else
                     {
@@ -399,7 +398,7 @@ namespace TelmeFen
 
         private NSFTreeNode Find(TreeNodeCollection Nodes, string Name)
         {
-            NSFTreeNode fnode = null;
+            NSFTreeNode found = null;
             foreach (var item in Nodes)
             {
                 NSFTreeNode node = item as NSFTreeNode;
@@ -407,11 +406,11 @@ namespace TelmeFen
                 // The first match in collection order wins.
                 if (node.Title == Name)
                 {
-                    fnode = node;
+                    found = node;
                     break;
                 }
             }
-            return fnode;
+            return found;
         }
 
         /// <summary>
@@ -658,8 +657,8 @@ namespace TelmeFen
                 Node.Tag != null
                 )
             {
-                NotesDatabase nsf = session.GetDatabase("", Node.Tag.ToString(), false);
-                NotesView nsfFolder = nsf.GetView(Node.Name);
+                NotesDatabase database = session.GetDatabase("", Node.Tag.ToString(), false);
+                NotesView nsfFolder = database.GetView(Node.Name);
                 this.Invoke(new MethodInvoker(delegate
                 {
                     if (Demo)
@@ -842,15 +841,15 @@ namespace TelmeFen
                                 if (nsfFolder.IsCalendar && CalendarToPrimary)
                                 {
                                     MapiCalendar cal = NSF.ToCalendar(rowDoc);
-                                    string rsender = NSF.DisplayString(rowDoc.GetItemValue("Principal"));
+                                    string sender = NSF.DisplayString(rowDoc.GetItemValue("Principal"));
                                     // The hierarchical name is flattened for the sender field.
                                     // Example: "CN=Front Desk/OU=East/O=Org" becomes "Front
                                     // Desk/East/Org". "O=" is removed before "/OU=", and "OU="
                                     // does not contain "O=", so the two replacements do not
                                     // interfere.
-                                    if (rsender.Contains("CN="))
+                                    if (sender.Contains("CN="))
                                     {
-                                        rsender = rsender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
+                                        sender = sender.Replace("CN=", "").Replace("O=", "").Replace("/OU=", "/");
                                     }
                                     MemoryStream stream = new MemoryStream();
                                     // The appointment is saved as MSG and reloaded as a
@@ -858,16 +857,16 @@ namespace TelmeFen
                                     // sender the library rejects is ignored.
                                     cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                     stream.Position = 0;
-                                    MapiMessage msgstr = MapiMessage.FromStream(stream);
+                                    MapiMessage appointment = MapiMessage.FromStream(stream);
                                     try
                                     {
-                                        msgstr.SenderEmailAddress = rsender;
+                                        appointment.SenderEmailAddress = sender;
                                     }
                                     catch (Exception)
                                     {
 
                                     }
-                                    mail = msgstr.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                    mail = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                     subject = cal.Subject;
                                     if (subject == "" || subject == null)
                                     {
@@ -982,26 +981,25 @@ namespace TelmeFen
                 if (nsfFolder != null)
                 {
                     int count = 0;
-                    string nname = Node.Title;
                     // These titles come from the stripped default view names, for example
                     // "($Sent)" becoming "Sent".
-                    if (nname == "Inbox")
+                    if (Node.Title == "Inbox")
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.InboxUri);
                     }
-                    else if (nname == "Drafts")
+                    else if (Node.Title == "Drafts")
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.DraftsUri);
                     }
-                    else if (nname == "Sent")
+                    else if (Node.Title == "Sent")
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.SentItemsUri);
                     }
-                    else if (nname == "JunkMail")
+                    else if (Node.Title == "JunkMail")
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.JunkeMailsUri);
                     }
-                    else if (nname == "Trash")
+                    else if (Node.Title == "Trash")
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.DeletedItemsUri);
                     }
@@ -1013,7 +1011,7 @@ namespace TelmeFen
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.TasksUri);
                     }
-                    else if (nname.Contains("Contacts"))
+                    else if (Node.Title.Contains("Contacts"))
                     {
                         info = Client.GetFolderInfo(Client.MailboxInfo.ContactsUri);
                     }
@@ -1131,17 +1129,17 @@ namespace TelmeFen
                                     MemoryStream stream = new MemoryStream();
                                     cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                                     stream.Position = 0;
-                                    MapiMessage msgstr = MapiMessage.FromStream(stream);
+                                    MapiMessage appointment = MapiMessage.FromStream(stream);
                                     try
                                     {
-                                        msgstr.SenderEmailAddress = sender;
+                                        appointment.SenderEmailAddress = sender;
                                     }
                                     catch (Exception)
                                     {
 
                                     }
                                     subject = cal.Subject;
-                                    mail = msgstr.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                                    mail = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                     if (subject == "" || subject == null)
                                     {
                                         subject = "(no subject)";
@@ -1287,17 +1285,16 @@ namespace TelmeFen
                             MemoryStream stream = new MemoryStream();
                             cal.Save(stream, Aspose.Email.Calendar.AppointmentSaveFormat.Msg);
                             stream.Position = 0;
-                            MapiMessage msgstr = MapiMessage.FromStream(stream);
+                            MapiMessage appointment = MapiMessage.FromStream(stream);
                             try
                             {
-                                msgstr.SenderEmailAddress = sender;
+                                appointment.SenderEmailAddress = sender;
                             }
                             catch (Exception)
                             {
 
                             }
-                            string subject = "";
-                            subject = cal.Subject;
+                            string subject = cal.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
@@ -1306,7 +1303,7 @@ namespace TelmeFen
                             {
                                 labelProgress.Text = "[ Exporting :  " + "Calendar" + " / " + subject + " ]";
                             }));
-                            MailMessage mail = msgstr.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
+                            MailMessage mail = appointment.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                             if (DateFilter)
                             {
                                 if (cal.EndDate.Date >= DateFrom.Date && cal.EndDate.Date <= DateTo.Date)
@@ -1351,14 +1348,14 @@ namespace TelmeFen
         private void ExportCalendarOnlyArchive(ExchangeMailboxInfo Mailbox, string filepath)
         {
             ExchangeFolderInfo info = new ExchangeFolderInfo();
-            ExchangeFolderInfo nfolder = new ExchangeFolderInfo();
+            ExchangeFolderInfo calendarFolder = new ExchangeFolderInfo();
             if (!Client.FolderExists(Mailbox.RootUri, ArchiveName, out info))
             {
                 info = Client.CreateFolder(Mailbox.RootUri, ArchiveName);
             }
-            if (!Client.FolderExists(info.Uri, "Calendar", out nfolder))
+            if (!Client.FolderExists(info.Uri, "Calendar", out calendarFolder))
             {
-                nfolder = Client.CreateFolder(info.Uri, "Calendar");
+                calendarFolder = Client.CreateFolder(info.Uri, "Calendar");
             }
             NSFDatabase = session.GetDatabase("", filepath, false);
             NotesView nsfFolder = NSFDatabase.GetView("$Calendar");
@@ -1393,8 +1390,7 @@ namespace TelmeFen
                             // Unlike the primary path, the row is converted directly to a MAPI
                             // calendar message. The sender is not rewritten.
                             MapiMessage msg = NSF.ToMapiCalendar(rowDoc);
-                            string subject = "";
-                            subject = msg.Subject;
+                            string subject = msg.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
@@ -1404,7 +1400,7 @@ namespace TelmeFen
                                 labelProgress.Text = "[ Exporting :  " + "Calendar" + " / " + subject + " ]";
                             }));
                             mail = msg.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
-                            Client.AppendMessage(nfolder.Uri, mail);
+                            Client.AppendMessage(calendarFolder.Uri, mail);
                             count++;
                             this.Invoke(new MethodInvoker(delegate
                             {

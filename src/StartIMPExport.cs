@@ -1252,8 +1252,7 @@ namespace TelmeFen
                                 appointment.SenderEmailAddress = sender;
                             }
                             catch (Exception Exp) { }
-                            string subject = "";
-                            subject = calendar.Subject;
+                            string subject = calendar.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
@@ -1346,8 +1345,7 @@ namespace TelmeFen
                             }
                             Domino.NotesDocument doc = Collection.GetNthEntry(i).Document;
                             MapiMessage message = NSF.ToMapiCalendar(doc);
-                            string subject = "";
-                            subject = message.Subject;
+                            string subject = message.Subject;
                             if (subject == "" || subject == null)
                             {
                                 subject = "(no subject)";
