@@ -100,17 +100,17 @@ namespace TelmeFen
             foreach (NotesView v in userViews)
             {
                 string tip = kind == "Contacts" || v.Name.Contains("Contacts") ? "Contacts" : v.IsCalendar ? "Calendar" : kind ?? (v.Name.Contains("To do's") ? "Task" : "Message");
-                string[] s = v.Name.Split('\\');
+                string[] folders = v.Name.Split('\\');
                 NSFTreeNode parent = user;
-                if (s.Length > 1 && Find(user.Nodes, s[0]) == null)
+                if (folders.Length > 1 && Find(user.Nodes, folders[0]) == null)
                 {
-                    user.Nodes.Add(new NSFTreeNode(s[0]) { Title = s[0] });
+                    user.Nodes.Add(new NSFTreeNode(folders[0]) { Title = folders[0] });
                 }
-                for (int i = 0; i < s.Length - 1; i++)
+                for (int i = 0; i < folders.Length - 1; i++)
                 {
-                    parent = Find(parent.Nodes, s[i]) ?? parent;
+                    parent = Find(parent.Nodes, folders[i]) ?? parent;
                 }
-                parent.Nodes.Add(ViewNode(v, s.Length > 1 ? s[s.Length - 1].Replace("/", "-") : Clean(v.Name), tip, NSFFilePath));
+                parent.Nodes.Add(ViewNode(v, folders.Length > 1 ? folders[folders.Length - 1].Replace("/", "-") : Clean(v.Name), tip, NSFFilePath));
             }
             foreach (NotesView v in views.Where(v => v.Name.IndexOf("(") != -1 && !DefaultViews.Contains(v.Name) && v.Name.Contains("To do's")))
             {
