@@ -231,7 +231,7 @@ namespace TelmeFen
             NSF = new NSFUtility(session);
         }
 
-        public ExportProgress(IEWSClient client, List<string> nSFFilePaths, TreeView tree, string path, string option, string archivename, string format, bool primary, bool demo, bool datefilter, DateTime from, DateTime to, bool excludeall, bool logs)
+        public ExportProgress(IEWSClient client, List<string> nsffilepaths, TreeView tree, string path, string option, string archivename, string format, bool primary, bool demo, bool datefilter, DateTime from, DateTime to, bool excludeall, bool logs)
         {
             // Constructor for a calendar-only export to Office 365. primary selects the mailbox
             // calendar as target instead of an archive folder, and the split and single-PST fields
@@ -240,7 +240,7 @@ namespace TelmeFen
             session = new Domino.NotesSession();
             session.Initialize("");
             Client = client;
-            NSFFilePaths = nSFFilePaths;
+            NSFFilePaths = nsffilepaths;
             PstTree = tree;
             DestinationPath = path;
             ArchiveName = archivename;
