@@ -1378,18 +1378,18 @@ namespace TelmeFen
                                 {
                                     Msg = message.ToMailMessage(new MailConversionOptions() { ConvertAsTnef = true });
                                 }
-                                string appName = message.Subject;
+                                string fileName = message.Subject;
                                 // An empty or null subject becomes "(no subject)". Otherwise every
                                 // character from InvalidFileNameChars becomes '-', so "Re: a/b" gives "Re- a-b".
-                                if (appName == "" || appName == null) { appName = "(no subject)"; }
+                                if (fileName == "" || fileName == null) { fileName = "(no subject)"; }
                                 else
                                 {
                                     foreach (char c in InvalidFileNameChars)
                                     {
-                                        appName = appName.Replace(c, '-');
+                                        fileName = fileName.Replace(c, '-');
                                     }
                                 }
-                                this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + appName + " ]"; }));
+                                this.Invoke(new MethodInvoker(() => { labelProgress.Text = "[ Exporting : " + folderName + " / " + fileName + " ]"; }));
                                 if (folderInfo.IsCalendar)
                                 {
                                     string subject = nDoc.GetFirstItem("Subject").Text;
@@ -1399,7 +1399,7 @@ namespace TelmeFen
                                 {
                                     // SaveAs adds the extension, and a "(n)" counter when the name
                                     // is already taken.
-                                    SaveAs(Msg, path + "/" + appName, format);
+                                    SaveAs(Msg, path + "/" + fileName, format);
                                 }
                                 this.Invoke(new MethodInvoker(() =>
                                 {
@@ -1515,19 +1515,19 @@ namespace TelmeFen
             }
 
         }
-        private void SaveCalendar(MapiCalendar calendar, string path, string format, string sub)
+        private void SaveCalendar(MapiCalendar calendar, string path, string format, string subject)
         {
             #region Date Filter
-            // Writes an appointment as ICS named after sub; format is the extension including its
-            // dot. The date filter checks the end date only, inclusive at both ends: with 1 to 31
+            // Writes an appointment as ICS named after subject; format is the extension including
+            // its dot. The date filter checks the end date only, inclusive at both ends: with 1 to 31
             // March, an event ending on 31 March is kept and one ending on 1 April is not.
-            string appname = sub;
-            if (appname == null || appname == "") { appname = "(no subject)"; }
+            string fileName = subject;
+            if (fileName == null || fileName == "") { fileName = "(no subject)"; }
             else
             {
                 foreach (char c in InvalidFileNameChars)
                 {
-                    appname = appname.Replace(c, '-');
+                    fileName = fileName.Replace(c, '-');
                 }
             }
             if (DateFilter)
@@ -1535,7 +1535,7 @@ namespace TelmeFen
 
                 if (calendar.EndDate.Date >= DateFrom.Date && calendar.EndDate.Date <= DateTo.Date)
                 {
-                    calendar.Save(AppendFileNumberIfExists(path + "/" + appname + format, format), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
+                    calendar.Save(AppendFileNumberIfExists(path + "/" + fileName + format, format), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
                 }
             }
             #endregion
@@ -1543,7 +1543,7 @@ namespace TelmeFen
             else
             {
 
-                calendar.Save(AppendFileNumberIfExists(path + "/" + appname + format, format), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
+                calendar.Save(AppendFileNumberIfExists(path + "/" + fileName + format, format), Aspose.Email.Calendar.AppointmentSaveFormat.Ics);
             }
             #endregion
         }
