@@ -173,15 +173,19 @@ namespace NotesToOffice365.Tests
             MainForm form = Ui.MainWindow(Inbox(400));
             ExportSelectedMails export = new ExportSelectedMails(SelectedMessagesTests.Pick(form, Ui.Tree(form).Nodes[0].Nodes[0]), "Subject", Ui.TempDir(), "pst");
             Thread worker = null;
-            export.Shown += (s, e) =>
+            // A timer closes the window as soon as 20 messages are in: a loop of DoEvents could
+            // stay inside one call while the export's stream of Invokes runs to its end.
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10 };
+            timer.Tick += (s, e) =>
             {
-                while (Ui.Get<ProgressBar>(export, "progressBarExport").Value < 20)
+                if (Ui.Get<ProgressBar>(export, "progressBarExport").Value >= 20)
                 {
-                    Idle(10);
+                    timer.Stop();
+                    worker = Ui.Get<Thread>(export, "ExportingThread");
+                    export.Close();
                 }
-                worker = Ui.Get<Thread>(export, "ExportingThread");
-                export.Close();
             };
+            export.Shown += (s, e) => timer.Start();
             Assert.Equal(DialogResult.Cancel, Ui.ShowDialog(export));
             Assert.True(worker.Join(5000));
         }
